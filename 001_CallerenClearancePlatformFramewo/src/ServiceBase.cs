@@ -1,0 +1,46 @@
+using System;
+using System.Web;
+
+namespace Calleren.ClearancePlatform.Framework
+{
+    /// <summary>
+    /// 服务基类
+    /// </summary>
+    public class ServiceBase<TSeriveInterface, TService> where TService : TSeriveInterface
+    {
+        /// <summary>
+        /// There is one instance per closed generic pair of interface and service types, created
+        /// lazily by double-checked locking.
+        /// </summary>
+        private static TSeriveInterface _instance;
+
+        private static readonly object _lock = new object();
+
+        public static TSeriveInterface Instance
+        {
+            get
+            {
+                if (_instance != null)
+                    return _instance;
+                lock (_lock)
+                {
+                    if (_instance == null)
+                    {
+                        // Non-public constructors are included so that services can hide their
+                        // constructor and force callers through Instance. A missing parameterless
+                        // constructor makes constructor null and fails on Invoke.
+                        var constructor = typeof(TService).GetConstructor(
+                          System.Reflection.BindingFlags.NonPublic |
+                          System.Reflection.BindingFlags.Public |
+                          System.Reflection.BindingFlags.Instance,
+                          null, new Type[] { }, null);
+                          var instance = (TService)constructor.Invoke(null);
+                        _instance = (TSeriveInterface)(object)instance;
+                    }
+
+                    return _instance;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,42 @@
+using System;
+using System.Configuration;
+
+namespace BRINELIO.Common.DBUtility
+{
+    /// <summary>
+    /// 常量辅助类
+    /// </summary>
+    public static class PubConstant
+    {
+        /// <summary>
+        /// 主连接字符
+        /// </summary>
+        public static string ConnectionString
+        {
+            get { return GetConnectionString("ConnectionString"); }
+        }
+
+        /// <summary>
+        /// 获取连接字符串
+        /// </summary>
+        /// <param name="configName"></param>
+        /// <returns></returns>
+        public static string GetConnectionString(string configName)
+        {
+            string connectionString = ConfigurationManager.AppSettings[configName];
+            if (string.IsNullOrWhiteSpace(connectionString) && ConfigurationManager.ConnectionStrings.Count > 0)
+            {
+                ConnectionStringSettings seting = ConfigurationManager.ConnectionStrings[configName];
+                if (seting == null || string.IsNullOrWhiteSpace(seting.ConnectionString))
+                    seting = ConfigurationManager.ConnectionStrings["DefaultConnection"];
+                if (seting != null)
+                    connectionString = seting.ConnectionString;
+            }
+            string ConStringEncrypt = ConfigurationManager.AppSettings["ConStringEncrypt"]; //是否对连接字符串加密
+            if (!string.IsNullOrWhiteSpace(ConStringEncrypt) &&
+                ConStringEncrypt.Equals("true", StringComparison.OrdinalIgnoreCase))
+                connectionString = BRINELIO.Common.DEncrypt.DESEncrypt.Decrypt(connectionString);
+            return connectionString;
+        }
+    }
+}
