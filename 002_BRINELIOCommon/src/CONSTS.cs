@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using System.Security.Cryptography;
+using Calleren.ClearancePlatform.Framework.HttpClients;
 
 namespace BRINELIO.Common
 {

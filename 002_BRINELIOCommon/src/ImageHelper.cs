@@ -45,6 +45,7 @@ namespace BRINELIO.Common
         /// </summary>
         static ImageHelper()
         {
+            emptyBytes = GetEmptyBytes();
             // The field is always null on entry, so the table is always built. A readonly field
             // can be assigned only here or in its initialiser.
             if (htExtensionFormatDescription == null || htExtensionFormatDescription.Count == 0)

@@ -466,11 +466,10 @@ namespace BRINELIO.Common
         public static async Task<ResultMessage> GetAsync(Func<bool> function, string succeedMessage,
             string failureMessage)
         {
-            // This overload captures the context but never sets it on the worker thread, so
-            // function runs with HttpContext.Current null, unlike the other GetAsync overloads.
             var current = HttpContext.Current;
             var result = await Task<ResultMessage>.Factory.StartNew(() =>
             {
+                HttpContext.Current = current;
                 try
                 {
                     var flag = function.Invoke();

@@ -197,9 +197,7 @@ namespace BRINELIO.Common
         /// <param name="errors">验证错误的数据集合</param>
         public static new ResultMessage<TData> InvalidResult(IList<ValidErrors> errors)
         {
-            // The errors list is not passed on; the result is a plain failure with an empty
-            // message.
-            return FailureResult<TData>(string.Empty);
+            return InvalidResult<TData>(string.Empty, errors);
         }
 
         public static new ResultMessage<TData> InvalidResult(string message, string field,

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Web.Script.Serialization;
+using BRINELIO.Common;
 
 namespace Calleren.ClearancePlatform.Framework.BellatroApi
 {

@@ -11,6 +11,7 @@ using System.Text;
 using System.Web;
 using System.Web.Caching;
 using System.Web.Script.Serialization;
+using BRINELIO.Common;
 
 namespace Calleren.ClearancePlatform.Framework.BellatroApi
 {

@@ -35,7 +35,7 @@ namespace BRINELIO.Common.DBUtility
             string ConStringEncrypt = ConfigurationManager.AppSettings["ConStringEncrypt"]; //是否对连接字符串加密
             if (!string.IsNullOrWhiteSpace(ConStringEncrypt) &&
                 ConStringEncrypt.Equals("true", StringComparison.OrdinalIgnoreCase))
-                connectionString = BRINELIO.Common.DEncrypt.DESEncrypt.Decrypt(connectionString);
+                connectionString = BRINELIO.Common.DEncrypt.DESOfJS.Decrypt(connectionString);
             return connectionString;
         }
     }

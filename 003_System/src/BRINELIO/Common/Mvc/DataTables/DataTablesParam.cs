@@ -93,7 +93,7 @@ namespace BRINELIO.Common.Mvc.DataTables
                         columnValue = columnValue.Replace("'", "''");
                         if (columnValue.Contains(","))
                         {
-                            columnValue = string.Format("'{0}'", string.Join("','", columnValue.Split(",")));
+                            columnValue = string.Format("'{0}'", string.Join("','", columnValue.Split(',')));
                             filterList.Add(string.Format("{0} IN ({1})", dbFieldName, columnValue));
                         }
                         else

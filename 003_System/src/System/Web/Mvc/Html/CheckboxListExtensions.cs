@@ -31,7 +31,7 @@ namespace System.Web.Mvc.Html
             if (selectList != null && selectList.Count() > 0)
             {
                 //处理value数据，判断是字符串还是数组
-                string[] itemValues = value != null ? ((value is System.Collections.IEnumerable) ? ((System.Collections.IEnumerable)value).Cast<string>().ToArray() : value.ToString().Split(',')) : new string[] { };
+                string[] itemValues = value != null ? ((value is System.Collections.IEnumerable && !(value is string)) ? ((System.Collections.IEnumerable)value).Cast<string>().ToArray() : value.ToString().Split(',')) : new string[] { };
                 //checbox
                 TagBuilder ckb = null;
                 //label
@@ -51,9 +51,8 @@ namespace System.Web.Mvc.Html
                     ckb.MergeAttribute("id", string.Format("{0}_{1}", name, index), true);
                     ckb.MergeAttribute("name", name, true);
                     ckb.MergeAttribute("value", item.Value, true);
-                    // Checked state comes only from item.Selected. The itemValues parsed above are
-                    // not used here.
-                    if (item.Selected)
+                    // Checked when the item is selected or its value is among the current values.
+                    if (item.Selected || itemValues.Contains(item.Value))
                         ckb.MergeAttribute("checked", "checked");
 
                     // The item text is HTML-encoded. The checkbox sits inside the label, so

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using System.Linq.Expressions;
 using System.Web.Mvc;
 using System.Web.Mvc.Html;
@@ -160,6 +162,114 @@ namespace System.Web.Mvc.Html
         }
         #endregion
 
+        #region 渲染
+        /// <summary>
+        /// 下拉树：一个 select，数据源配置以 data-* 属性交给页面脚本，首个 option 为默认项
+        /// </summary>
+        public static MvcHtmlString DropdownTree(this HtmlHelper htmlHelper, string name, DropdownTreeOptions options, IDictionary<string, object> htmlAttributes)
+        {
+            var select = new TagBuilder("select");
+            select.MergeAttributes(htmlAttributes);
+            select.GenerateId(name);
+            select.MergeAttribute("name", name, true);
+            select.MergeAttribute("data-url", options.Url);
+            select.MergeAttribute("data-method", options.Method);
+            select.MergeAttribute("data-value-field", options.ValueField);
+            select.MergeAttribute("data-text-field", options.TextField);
+            select.MergeAttribute("data-parent-field", options.ParentValueField);
+            select.MergeAttribute("data-top-value", ToText(options.TopValue));
+            if (options.CurrentValue != null) select.MergeAttribute("data-current-value", ToText(options.CurrentValue));
 
+            var option = new TagBuilder("option");
+            option.MergeAttribute("value", ToText(options.DefaultValue));
+            if (options.IsDefaultOption) option.MergeAttribute("disabled", "disabled");
+            option.SetInnerText(options.DefaultText);
+            select.InnerHtml = option.ToString();
+            return MvcHtmlString.Create(select.ToString());
+        }
+
+        /// <summary>
+        /// 下拉树（for表达式）：CurrentValue 为 null 时取模型的值
+        /// </summary>
+        public static MvcHtmlString DropdownTreeFor<TModel, TProperty>(this HtmlHelper<TModel> htmlHelper, Expression<Func<TModel, TProperty>> expression, DropdownTreeOptions options, IDictionary<string, object> htmlAttributes)
+        {
+            if (options.CurrentValue == null) options.CurrentValue = ModelMetadata.FromLambdaExpression(expression, htmlHelper.ViewData).Model;
+            return htmlHelper.DropdownTree(htmlHelper.ViewData.TemplateInfo.GetFullHtmlFieldName(ExpressionHelper.GetExpressionText(expression)), options, htmlAttributes);
+        }
+
+        /// <summary>
+        /// 范围滑动条：文本框，配置以 data-* 属性交给页面脚本
+        /// </summary>
+        public static MvcHtmlString RangeSliderFor<TModel, TProperty>(this HtmlHelper<TModel> htmlHelper, Expression<Func<TModel, TProperty>> expression, RangeSliderOptions options, IDictionary<string, object> htmlAttributes)
+        {
+            TagBuilder input = InputFor(htmlHelper, expression, "text", htmlAttributes);
+            input.MergeAttribute("data-type", options.Type);
+            input.MergeAttribute("data-min", ToText(options.Min));
+            input.MergeAttribute("data-max", ToText(options.Max));
+            input.MergeAttribute("data-from", ToText(options.Form));
+            input.MergeAttribute("data-to", ToText(options.To));
+            input.MergeAttribute("data-step", ToText(options.Step));
+            if (options.Vaules != null && options.Vaules.Length > 0) input.MergeAttribute("data-values", string.Join(",", options.Vaules.Select(ToText)));
+            if (!string.IsNullOrWhiteSpace(options.Unit)) input.MergeAttribute("data-unit", options.Unit);
+            return MvcHtmlString.Create(input.ToString(TagRenderMode.SelfClosing));
+        }
+
+        /// <summary>
+        /// 微调数字框：文本框，配置以 data-* 属性交给页面脚本
+        /// </summary>
+        public static MvcHtmlString SpinnerFor<TModel, TProperty>(this HtmlHelper<TModel> htmlHelper, Expression<Func<TModel, TProperty>> expression, SpinnerOptions options, IDictionary<string, object> htmlAttributes)
+        {
+            TagBuilder input = InputFor(htmlHelper, expression, "text", htmlAttributes);
+            input.MergeAttribute("data-culture", options.Culture);
+            input.MergeAttribute("data-number-format", options.NumberFormat);
+            input.MergeAttribute("data-step", ToText(options.Step));
+            if (options.Min.HasValue) input.MergeAttribute("data-min", ToText(options.Min.Value));
+            if (options.Max.HasValue) input.MergeAttribute("data-max", ToText(options.Max.Value));
+            if (!string.IsNullOrWhiteSpace(options.Unit)) input.MergeAttribute("data-unit", options.Unit);
+            return MvcHtmlString.Create(input.ToString(TagRenderMode.SelfClosing));
+        }
+
+        /// <summary>
+        /// 开关：复选框，模型为 true 时选中，颜色与标签以 data-* 属性交给页面脚本
+        /// </summary>
+        public static MvcHtmlString SwitchFor<TModel>(this HtmlHelper<TModel> htmlHelper, Expression<Func<TModel, bool>> expression, SwitchOptions options, IDictionary<string, object> htmlAttributes)
+        {
+            TagBuilder input = InputFor(htmlHelper, expression, "checkbox", htmlAttributes);
+            if (!string.IsNullOrEmpty(options.OnColor)) input.MergeAttribute("data-on-color", options.OnColor);
+            if (!string.IsNullOrEmpty(options.OnLabel)) input.MergeAttribute("data-on-text", options.OnLabel);
+            if (!string.IsNullOrEmpty(options.OffColor)) input.MergeAttribute("data-off-color", options.OffColor);
+            if (!string.IsNullOrEmpty(options.OffLabel)) input.MergeAttribute("data-off-text", options.OffLabel);
+            return MvcHtmlString.Create(input.ToString(TagRenderMode.SelfClosing));
+        }
+
+        /// <summary>
+        /// 表达式对应的 input：name 与 id 取完整字段名，文本框的值取模型的值，复选框的值为 true、模型为 true 时选中
+        /// </summary>
+        private static TagBuilder InputFor<TModel, TProperty>(HtmlHelper<TModel> htmlHelper, Expression<Func<TModel, TProperty>> expression, string type, IDictionary<string, object> htmlAttributes)
+        {
+            string name = htmlHelper.ViewData.TemplateInfo.GetFullHtmlFieldName(ExpressionHelper.GetExpressionText(expression));
+            object model = ModelMetadata.FromLambdaExpression(expression, htmlHelper.ViewData).Model;
+            var input = new TagBuilder("input");
+            input.MergeAttributes(htmlAttributes);
+            input.MergeAttribute("type", type, true);
+            input.GenerateId(name);
+            input.MergeAttribute("name", name, true);
+            if (type == "checkbox")
+            {
+                input.MergeAttribute("value", "true", true);
+                if (true.Equals(model)) input.MergeAttribute("checked", "checked", true);
+            }
+            else
+            {
+                input.MergeAttribute("value", ToText(model), true);
+            }
+            return input;
+        }
+
+        private static string ToText(object value)
+        {
+            return Convert.ToString(value, CultureInfo.InvariantCulture);
+        }
+        #endregion
     }
 }
