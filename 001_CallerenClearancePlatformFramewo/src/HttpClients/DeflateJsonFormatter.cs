@@ -96,14 +96,14 @@ namespace Calleren.ClearancePlatform.Framework.HttpClients
 
         private byte[] StreamToBytes(Stream stream)
         {
-            // Requires a stream with a known Length (non-seekable streams throw here). The
-            // position is reset to the start afterwards.
-            var bytes = new byte[stream.Length];
-            stream.Read(bytes, 0, bytes.Length);
+            // Read to the end, so streamed bodies with no known Length work too. A seekable
+            // stream's position is reset to the start afterwards.
+            var bytes = new MemoryStream();
+            stream.CopyTo(bytes);
 
             // 设置当前流的位置为流的开始
-            stream.Seek(0, SeekOrigin.Begin);
-            return bytes;
+            if (stream.CanSeek) stream.Seek(0, SeekOrigin.Begin);
+            return bytes.ToArray();
         }
 
 
