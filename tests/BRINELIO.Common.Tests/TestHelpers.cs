@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Web;
 using System.Web.Hosting;
@@ -17,6 +18,14 @@ using ServiceStub;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace System.Runtime.CompilerServices
+{
+    [AttributeUsage(AttributeTargets.Method)]
+    internal sealed class ModuleInitializerAttribute : Attribute
+    {
+    }
+}
 
 namespace BRINELIO.Common.Tests
 {
@@ -36,17 +45,17 @@ namespace BRINELIO.Common.Tests
         {
             var headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             for (int i = 0; i < headerPairs.Length; i += 2) headers[headerPairs[i]] = headerPairs[i + 1];
-            var context = new HttpContext(new FakeRequest(headers));
-            RestoreClientConfig();
-            return context;
+            return new HttpContext(new FakeRequest(headers));
         }
 
         /// <summary>
-        /// Mono's System.Web switches ConfigurationManager to web.config reading when it starts;
-        /// this puts the test project's App.config back.
+        /// Mono's System.Web switches ConfigurationManager to web.config reading when HttpRuntime
+        /// starts; this starts it once, as the test assembly loads, and puts App.config back.
         /// </summary>
-        public static void RestoreClientConfig()
+        [ModuleInitializer]
+        internal static void KeepClientConfig()
         {
+            RuntimeHelpers.RunClassConstructor(typeof(HttpRuntime).TypeHandle);
             var field = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static);
             var clientType = typeof(ConfigurationManager).Assembly.GetType("System.Configuration.ClientConfigurationSystem");
             if (field.GetValue(null).GetType() != clientType) field.SetValue(null, Activator.CreateInstance(clientType, true));
@@ -146,9 +155,7 @@ namespace BRINELIO.Common.Tests
             var httpContext = new HttpContextWrapper(FakeRequest.Context());
             var controllerContext = new ControllerContext(httpContext, new RouteData(), new TestController());
             var viewContext = new ViewContext(controllerContext, new WebFormView(controllerContext, "~/v.aspx"), viewData, new TempDataDictionary(), TextWriter.Null);
-            var html = new HtmlHelper<TModel>(viewContext, new ViewPage { ViewData = viewData });
-            FakeRequest.RestoreClientConfig();
-            return html;
+            return new HtmlHelper<TModel>(viewContext, new ViewPage { ViewData = viewData });
         }
     }
 
