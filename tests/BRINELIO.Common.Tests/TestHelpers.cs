@@ -144,7 +144,7 @@ namespace BRINELIO.Common.Tests
     {
     }
 
-    public static class Mvc
+    public static class Views
     {
         /// <summary>
         /// An HtmlHelper over a view context whose ViewData holds the model.
