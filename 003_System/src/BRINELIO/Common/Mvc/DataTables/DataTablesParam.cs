@@ -68,6 +68,7 @@ namespace BRINELIO.Common.Mvc.DataTables
                     if (pInfo != null && pInfo.PropertyType.IsBooleanType())
                     {
                         columnValue = Convert.ToBoolean(columnValue) ? "1" : "0";
+                        filterList.Add(string.Format(ColumnValueSearchFormat, dbFieldName, columnValue));
                     }
                     else if (pInfo != null && pInfo.PropertyType.IsDateTimeType())
                     {
