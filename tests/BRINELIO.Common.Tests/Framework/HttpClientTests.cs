@@ -64,6 +64,21 @@ namespace BRINELIO.Common.Tests.Framework
         }
 
         [Fact]
+        public void PutSendsTheModelAsABodyWithThePutMethod()
+        {
+            string seen = null;
+            using (var listener = new TestListener(context =>
+            {
+                seen = context.Request.HttpMethod + " " + Encoding.UTF8.GetString(TestListener.ReadBody(context));
+                TestListener.Reply(context, Encoding.UTF8.GetBytes("{}"));
+            }))
+            {
+                HttpClientHelper.RequestAsync<Parcel, Parcel>(listener.Url, HttpMethod.Put, new Parcel { Name = "box" }).Wait();
+                Assert.StartsWith("PUT {\"Name\":\"box\",", seen);
+            }
+        }
+
+        [Fact]
         public void GetPutsTheModelIntoTheQueryString()
         {
             using (var listener = new TestListener(context =>

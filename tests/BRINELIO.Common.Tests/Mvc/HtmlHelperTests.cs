@@ -117,6 +117,7 @@ namespace BRINELIO.Common.Tests.Mvc
                 + "<ul><li><input name=\"Menus\" type=\"checkbox\" value=\"2\" /><label>子</label></li>"
                 + "<li><input checked=\"checked\" name=\"Menus\" type=\"checkbox\" value=\"3\" /><label>&lt;b&gt;</label></li></ul></li></ul></div>", tree);
             Assert.Equal(tree.Replace(" wide", ""), html.CheckboxTree("Menus", "1，3", trees).ToString());
+            Assert.Equal("<div class=\"checkbox-tree\"></div>", html.CheckboxTree("Menus", "", new Tree<int, string>[0]).ToString());
         }
 
         [Fact]

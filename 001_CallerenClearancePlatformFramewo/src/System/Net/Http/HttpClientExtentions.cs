@@ -278,8 +278,7 @@ namespace System.Net.Http
             TRequest model, MediaTypeFormatter formatter)
         {
             HttpRequestMessage httpRequestMessage = null;
-            // POST and PUT both send a body, but the request is always built as POST, so PUT is
-            // never sent as PUT.
+            // POST and PUT both send the model as a body, with the method the caller asked for.
             if (method.Equals(HttpMethod.Post) || method.Equals(HttpMethod.Put))
             {
                 Uri requestUrl = CreateUri(url);
@@ -287,14 +286,14 @@ namespace System.Net.Http
                     throw new ArgumentException("该参数不是有效的 URL 地址。", "url");
                 if (model != null)
                 {
-                    httpRequestMessage = new HttpRequestMessage(HttpMethod.Post, requestUrl)
+                    httpRequestMessage = new HttpRequestMessage(method, requestUrl)
                     {
                         Content = GetContent<TRequest>(model, formatter),
                     };
                 }
                 else
                 {
-                    httpRequestMessage = new HttpRequestMessage(HttpMethod.Post, requestUrl);
+                    httpRequestMessage = new HttpRequestMessage(method, requestUrl);
                 }
             }
             else

@@ -18,8 +18,9 @@ namespace System.Web.Mvc.Html
             if (htmlAttributes.ContainsKey("class")) htmlAttributes["class"] = ("checkbox-tree " + htmlAttributes["class"]).Trim();
             else htmlAttributes["class"] = "checkbox-tree";
             div.MergeAttributes(htmlAttributes);
-            // With no trees, checkboxTree returns null and ToString is called on that null.
-            div.InnerHtml = checkboxTree(name, values, trees).ToString();
+            // With no trees, checkboxTree returns null and the div stays empty.
+            var ul = checkboxTree(name, values, trees);
+            div.InnerHtml = ul == null ? string.Empty : ul.ToString();
             return MvcHtmlString.Create(div.ToString());
         }
 
