@@ -102,6 +102,8 @@ namespace BRINELIO.Common.Tests.Common
             var properties = new ImagePropertyCollection { { ImageProperty.Artist, "me" } };
             Assert.Same(empty, empty.SetImagePropertys(".jpg", properties));
             Assert.Null(((byte[])null).SetImagePropertys(".jpg", properties));
+            byte[] none = new byte[0];
+            Assert.Same(none, none.SetImagePropertys(".jpg", properties));
             byte[] png = Png(4, 4);
             Assert.Same(png, png.SetImagePropertys(".png", new ImagePropertyCollection()));
         }

@@ -31,6 +31,8 @@ namespace BRINELIO.Common.Tests.Framework
             string code = AddOrder("SO-1");
             string request, response;
             Assert.Equal("success", _service.SubAddPurchaseOrder("{\"orderCode\":\"PO-1\"}", out request, out response).flag);
+            Assert.Contains("service=subAddSaleOrder", request);
+            Assert.Contains("\"flag\":\"success\"", response);
             Assert.Equal("failure", _service.SubAddPurchaseOrder("{\"orderCode\":\"PO-1\"}", out request, out response).flag);
 
             Assert.Equal("success", _service.SubSaleReturnPlan(new SaleReturnPlan { orderCode = code, itemCode = "SKU1", quantity = 1 }).flag);
