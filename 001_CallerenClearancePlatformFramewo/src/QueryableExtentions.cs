@@ -168,7 +168,7 @@ namespace Calleren.ClearancePlatform.Framework
                     self = self.Where(predicate);
                 }
                 else if (new Type[] { typeof(int), typeof(bool), typeof(DateTime) }.Contains(propType)
-                    || propType.IsEnum)
+                    || propType.IsEnum || propType.IsNumericType())
                 {
                     Expression<Func<TModel, bool>> predicate = BuildExpression<TModel>(
                         propChain,

@@ -250,7 +250,7 @@ namespace BRINELIO.Common.DEncrypt
             long[] spfunction14 = { 0L, 4L, 256L, 260L, 0L, 4L, 256L, 260L, 1L, 5L, 257L, 261L, 1L, 5L, 257L, 261L };
             long[] v = { 4294967295L, 2147483647L, 1073741823L, 536870911L, 268435455L, 134217727L, 67108863L, 33554431L, 16777215L, 8388607L, 4194303L, 2097151L, 1048575L, 524287L, 262143L, 131071L, 65535L, 32767L, 16383L, 8191L, 4095L, 2047L, 1023L, 511L, 255L, 127L, 63L, 31L, 15L, 7L, 3L, 1L, 0L };
             int iterations = key.Length > 8 ? 0x3 : 1;
-            key += "\0\0\0\0\0\0\0\0";
+            key = key.PadRight(0x18, '\0');
             long[] keys = new long[0x20 * iterations];
             try
             {

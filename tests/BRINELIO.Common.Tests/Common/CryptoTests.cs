@@ -15,6 +15,9 @@ namespace BRINELIO.Common.Tests.Common
             Assert.Matches("^LT[0-9A-F]+$", cipher);
             Assert.Equal("hello 中文", DESOfJS.Decrypt(cipher));
             Assert.Equal("abc", DESOfJS.Decrypt(DESOfJS.Encrypt("abc", "12345678"), "12345678"));
+            string tenCharKey = DESOfJS.Encrypt("hello", "1234567890");
+            Assert.Equal(DESOfJS.Encrypt("hello", "1234567890".PadRight(24, '\0')), tenCharKey);
+            Assert.Equal("hello", DESOfJS.Decrypt(tenCharKey, "1234567890"));
         }
 
         [Fact]

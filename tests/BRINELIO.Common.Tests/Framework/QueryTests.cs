@@ -26,6 +26,7 @@ namespace BRINELIO.Common.Tests.Framework
         public Customer Customer { get; set; }
         public int Amount { get; set; }
         public string Group { get; set; }
+        public decimal? Price { get; set; }
     }
 
     public class OrderCond
@@ -48,9 +49,9 @@ namespace BRINELIO.Common.Tests.Framework
         {
             return new List<Order>
             {
-                new Order { Code = "A", Qty = 1, Level = Level.Low, Created = Day, Customer = new Customer { Name = "Tom" }, Amount = 10, Group = "x" },
-                new Order { Code = "B", Qty = 2, Level = Level.High, Created = Day.AddDays(1), Customer = new Customer { Name = "Ann" }, Amount = 20, Group = "x" },
-                new Order { Code = "C", Qty = 2, Level = Level.High, Created = Day.AddDays(2), Customer = new Customer { Name = "Tom" }, Amount = 30, Group = "y" },
+                new Order { Code = "A", Qty = 1, Level = Level.Low, Created = Day, Customer = new Customer { Name = "Tom" }, Amount = 10, Group = "x", Price = 10m },
+                new Order { Code = "B", Qty = 2, Level = Level.High, Created = Day.AddDays(1), Customer = new Customer { Name = "Ann" }, Amount = 20, Group = "x", Price = 12.50m },
+                new Order { Code = "C", Qty = 2, Level = Level.High, Created = Day.AddDays(2), Customer = new Customer { Name = "Tom" }, Amount = 30, Group = "y", Price = 30m },
             }.AsQueryable();
         }
 
@@ -64,6 +65,7 @@ namespace BRINELIO.Common.Tests.Framework
         {
             var cond = new OrderCond { Qty = 2, Level = Level.High, CustomerName = "Tom", Keyword = "not a model property" };
             Assert.Equal("C", Codes(Orders().WhereCond(cond)));
+            Assert.Equal("B", Codes(Orders().WhereCond(new { Price = (decimal?)12.50m })));
         }
 
         [Fact]

@@ -27,6 +27,7 @@ namespace BRINELIO.Common.Tests.Mvc
             {""data"":""Age"",""name"":""Age"",""search"":{""value"":""30""}},
             {""data"":""Score"",""name"":""Score"",""search"":{""value"":""1,2""}},
             {""data"":""Name"",""name"":""Name"",""search"":{""value"":""o'k""}},
+            {""data"":""Note"",""name"":""Note"",""search"":{""value"":""x""}},
             {""data"":""City"",""name"":""City"",""search"":{""value"":""a,b""}},
             {""data"":""Age"",""name"":""Age"",""search"":{""value"":""x""}},
             {""data"":""City"",""name"":""City"",""search"":{""value"":""""}}],
@@ -38,7 +39,7 @@ namespace BRINELIO.Common.Tests.Mvc
             var param = JsonConvert.DeserializeObject<DataTablesParam>(Request);
             Assert.Equal("(Name like '%o''k%' OR Title like '%o''k%') AND Active = 1 AND Created = '2026-01-02 00:00:00'"
                 + " AND DATEDIFF(day,'2026-01-01 00:00:00',Created)>=0 AND DATEDIFF(day,'2026-01-31 00:00:00',Created)<=0"
-                + " AND Age = 30 AND Score IN (1,2) AND user_name = 'o''k' AND City IN ('a','b')", param.GetFilter<Member>("Name，Title"));
+                + " AND Age = 30 AND Score IN (1,2) AND user_name = 'o''k' AND Note = 'x' AND City IN ('a','b')", param.GetFilter<Member>("Name，Title"));
             Assert.StartsWith("(Name like '%o''k%') AND", param.GetFilter<Member>(null));
             Assert.Equal("Age desc,user_name asc", param.GetSort<Member>());
             Assert.Equal(3, param.PageIndex);
@@ -51,6 +52,8 @@ namespace BRINELIO.Common.Tests.Mvc
         {
             Assert.Equal("{\"aaData\":[1,2],\"iTotalDisplayRecords\":5,\"iTotalRecords\":5,\"sEcho\":0}",
                 JsonConvert.SerializeObject(new DataTablesData(new object[] { 1, 2 }, 5)));
+            var param = JsonConvert.DeserializeObject<DataTablesParam>("{\"draw\":3}");
+            Assert.EndsWith("\"sEcho\":3}", JsonConvert.SerializeObject(new DataTablesData(new object[0]) { sEcho = param.Draw }));
             Assert.Equal("{\"error\":\"失败了\"}", JsonConvert.SerializeObject(new DataTablesError(ResultMessage.FailureResult("失败了"))));
             Assert.Equal("请求失败，请重试！", new DataTablesError((ResultMessage)null).Error);
         }

@@ -51,6 +51,13 @@ namespace BRINELIO.Common.Tests.Mvc
             Assert.Contains("data-current-value=\"5\"", bound);
             Assert.Contains("name=\"ParentId\"", bound);
             Assert.Contains("<option value=\"0\">", bound);
+
+            var shared = new DropdownTreeOptions("/menus");
+            html.DropdownTreeFor(m => m.ParentId, shared);
+            Assert.Contains("data-current-value=\"30\"", html.DropdownTreeFor(m => m.Age, shared).ToString());
+            Assert.Null(shared.CurrentValue);
+            html.ViewContext.ViewData["CategoryId"] = 8;
+            Assert.Contains("data-current-value=\"8\"", html.DropdownTree("CategoryId", shared).ToString());
         }
 
         [Fact]
@@ -102,6 +109,8 @@ namespace BRINELIO.Common.Tests.Mvc
         {
             string bound = Views.Html(Model).CheckboxListFor(m => m.Roles, Roles(), LayoutDirection.Horizontal).ToString();
             Assert.Contains("<input checked=\"checked\" id=\"Roles_1\" name=\"Roles\" type=\"checkbox\" value=\"2\" />", bound);
+            string numbers = Views.Html(Model).CheckboxList("RoleIds", new List<int> { 2 }, Roles(), LayoutDirection.Horizontal).ToString();
+            Assert.Contains("<input checked=\"checked\" id=\"RoleIds_1\" name=\"RoleIds\" type=\"checkbox\" value=\"2\" />", numbers);
         }
 
         [Fact]

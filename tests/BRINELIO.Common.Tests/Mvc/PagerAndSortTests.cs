@@ -54,6 +54,8 @@ namespace BRINELIO.Common.Tests.Mvc
             Assert.Contains("<a class=\"cur\">1</a>", first);
             Assert.Contains("<a data-pageindex=\"3\" href=\"#\" onclick=\"go(3);\" >3</a>", first);
             Assert.Contains("<a data-pageindex=\"2\" href=\"#\" onclick=\"go(2);\" >&gt;</a>", first);
+            Assert.DoesNotContain("共", first);
+            Assert.Contains("<a disabled=\"disabled\">共25条记录</a>", new PagerJsFunction<int>(new int[0], 1, 10, 25, "go", true).BuildHtml());
 
             string middle = new PagerJsFunction<int>(new int[0], 6, 10, 200, "go").BuildHtml();
             Assert.Contains("<a data-pageindex=\"5\" href=\"#\" onclick=\"go(5);\">&lt;</a>", middle);
@@ -92,6 +94,7 @@ namespace BRINELIO.Common.Tests.Mvc
             Assert.Equal("[u].[user_name] ASC,[u].[Age] DESC", json.ToSortByJsonSort<MemberSort>("u"));
             Assert.Equal("[user_name] ASC,[Age] DESC", json.ToSortByJsonSort<MemberSort>());
             Assert.Equal(string.Empty, " ".ToSortByJsonSort());
+            Assert.Equal("[Id]] ;DROP TABLE Orders--] ASC", "[{\"field\":\"Id] ;DROP TABLE Orders--\",\"asc\":true}]".ToSortByJsonSort());
         }
     }
 }

@@ -53,6 +53,8 @@ namespace BRINELIO.Common.Tests.Mvc
             booking.Count = 0;
             booking.Rate = null;
             Assert.Equal(new[] { "到达时间必须大于当前时间", "原因不能为空", "Count的值必须大于0", "Rate的值必须大于0.5" }, Errors(booking));
+            Assert.True(new GreaterThanAttribute(0).IsValid(0.5m));
+            Assert.False(new GreaterThanAttribute(0).IsValid(0m));
         }
 
         [Fact]

@@ -52,6 +52,7 @@ namespace System.ComponentModel.DataAnnotations
         {
           if (value != null)
             {
+                if (value.GetType() != OperandType) return Convert.ToDouble(value) > Convert.ToDouble(Value);
                 var thisValue = (IComparable)Value;
                 return thisValue.CompareTo(value)<0;
             }

@@ -23,7 +23,7 @@ namespace System.Web.Mvc
         public List<SortInfoItem> Items { get; private set; }
 
         /// <summary>
-        /// 生成 "[field] ASC,[other] DESC"，给定表名时每个字段前加 "[表名]."
+        /// 生成 "[field] ASC,[other] DESC"，给定表名时每个字段前加 "[表名]."；字段名中的 "]" 写作 "]]"
         /// </summary>
         public string ToSort(string tableName)
         {
@@ -46,7 +46,7 @@ namespace System.Web.Mvc
         private string ToSort(string tableName, Func<string, string> columnName)
         {
             string prefix = string.IsNullOrWhiteSpace(tableName) ? string.Empty : string.Format("[{0}].", tableName);
-            return string.Join(",", Items.Select(item => string.Format("{0}[{1}] {2}", prefix, columnName(item.Field), item.IsASC ? "ASC" : "DESC")));
+            return string.Join(",", Items.Select(item => string.Format("{0}[{1}] {2}", prefix, columnName(item.Field).Replace("]", "]]"), item.IsASC ? "ASC" : "DESC")));
         }
     }
 }

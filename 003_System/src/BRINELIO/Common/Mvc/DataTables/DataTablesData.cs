@@ -41,6 +41,6 @@ namespace BRINELIO.Common.Mvc.DataTables
 
         [JsonProperty("sEcho")]
         [System.Runtime.Serialization.DataMember(Name = "sEcho")]
-        public int sEcho { get { return 0; } }
+        public int sEcho { get; set; }
     }
 }

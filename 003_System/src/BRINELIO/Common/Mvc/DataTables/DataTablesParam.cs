@@ -59,8 +59,8 @@ namespace BRINELIO.Common.Mvc.DataTables
                 {
                     var columnValue = column.Search.Value.Trim();
                     pInfo = type.GetProperty(column.Data);
-                    attributes = pInfo.GetCustomAttributes(typeof(DataColumnAttribute), true);
-                    if(attributes!=null) dbattr = (DataColumnAttribute)attributes.FirstOrDefault();
+                    attributes = pInfo != null ? pInfo.GetCustomAttributes(typeof(DataColumnAttribute), true) : null;
+                    dbattr = attributes != null ? (DataColumnAttribute)attributes.FirstOrDefault() : null;
 
                     dbFieldName=column.Data;
                     if(dbattr!=null) dbFieldName=dbattr.Name;

@@ -128,6 +128,8 @@ namespace BRINELIO.Common.Mvc.Pager
                 sb.AppendLine("<a disabled=\"disabled\">&gt;</a>");
                 sb.AppendLine("<a disabled=\"disabled\">尾页</a>");
             }
+            if (ShowCount)
+                sb.AppendLine(string.Format("<a disabled=\"disabled\">共{0}条记录</a>", RecordCount));
             sb.AppendLine("</div>");
 
 

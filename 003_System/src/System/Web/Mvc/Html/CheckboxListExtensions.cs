@@ -30,8 +30,8 @@ namespace System.Web.Mvc.Html
             // A null or empty list renders an empty string.
             if (selectList != null && selectList.Count() > 0)
             {
-                //处理value数据，判断是字符串还是数组
-                string[] itemValues = value != null ? ((value is System.Collections.IEnumerable && !(value is string)) ? ((System.Collections.IEnumerable)value).Cast<string>().ToArray() : value.ToString().Split(',')) : new string[] { };
+                //处理value数据，判断是字符串还是数组（数组元素取其字符串形式）
+                string[] itemValues = value != null ? ((value is System.Collections.IEnumerable && !(value is string)) ? ((System.Collections.IEnumerable)value).Cast<object>().Select(v => Convert.ToString(v)).ToArray() : value.ToString().Split(',')) : new string[] { };
                 //checbox
                 TagBuilder ckb = null;
                 //label

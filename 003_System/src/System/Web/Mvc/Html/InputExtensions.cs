@@ -164,9 +164,26 @@ namespace System.Web.Mvc.Html
 
         #region 渲染
         /// <summary>
-        /// 下拉树：一个 select，数据源配置以 data-* 属性交给页面脚本，首个 option 为默认项
+        /// 下拉树：CurrentValue 为 null 时取 ViewData 中该名称的值
         /// </summary>
         public static MvcHtmlString DropdownTree(this HtmlHelper htmlHelper, string name, DropdownTreeOptions options, IDictionary<string, object> htmlAttributes)
+        {
+            return DropdownTreeTag(name, options, options.CurrentValue ?? htmlHelper.ViewData.Eval(name), htmlAttributes);
+        }
+
+        /// <summary>
+        /// 下拉树（for表达式）：CurrentValue 为 null 时取模型的值，options 保持不变
+        /// </summary>
+        public static MvcHtmlString DropdownTreeFor<TModel, TProperty>(this HtmlHelper<TModel> htmlHelper, Expression<Func<TModel, TProperty>> expression, DropdownTreeOptions options, IDictionary<string, object> htmlAttributes)
+        {
+            object currentValue = options.CurrentValue ?? ModelMetadata.FromLambdaExpression(expression, htmlHelper.ViewData).Model;
+            return DropdownTreeTag(htmlHelper.ViewData.TemplateInfo.GetFullHtmlFieldName(ExpressionHelper.GetExpressionText(expression)), options, currentValue, htmlAttributes);
+        }
+
+        /// <summary>
+        /// 下拉树：一个 select，数据源配置以 data-* 属性交给页面脚本，首个 option 为默认项
+        /// </summary>
+        private static MvcHtmlString DropdownTreeTag(string name, DropdownTreeOptions options, object currentValue, IDictionary<string, object> htmlAttributes)
         {
             var select = new TagBuilder("select");
             select.MergeAttributes(htmlAttributes);
@@ -178,7 +195,7 @@ namespace System.Web.Mvc.Html
             select.MergeAttribute("data-text-field", options.TextField);
             select.MergeAttribute("data-parent-field", options.ParentValueField);
             select.MergeAttribute("data-top-value", ToText(options.TopValue));
-            if (options.CurrentValue != null) select.MergeAttribute("data-current-value", ToText(options.CurrentValue));
+            if (currentValue != null) select.MergeAttribute("data-current-value", ToText(currentValue));
 
             var option = new TagBuilder("option");
             option.MergeAttribute("value", ToText(options.DefaultValue));
@@ -186,15 +203,6 @@ namespace System.Web.Mvc.Html
             option.SetInnerText(options.DefaultText);
             select.InnerHtml = option.ToString();
             return MvcHtmlString.Create(select.ToString());
-        }
-
-        /// <summary>
-        /// 下拉树（for表达式）：CurrentValue 为 null 时取模型的值
-        /// </summary>
-        public static MvcHtmlString DropdownTreeFor<TModel, TProperty>(this HtmlHelper<TModel> htmlHelper, Expression<Func<TModel, TProperty>> expression, DropdownTreeOptions options, IDictionary<string, object> htmlAttributes)
-        {
-            if (options.CurrentValue == null) options.CurrentValue = ModelMetadata.FromLambdaExpression(expression, htmlHelper.ViewData).Model;
-            return htmlHelper.DropdownTree(htmlHelper.ViewData.TemplateInfo.GetFullHtmlFieldName(ExpressionHelper.GetExpressionText(expression)), options, htmlAttributes);
         }
 
         /// <summary>
