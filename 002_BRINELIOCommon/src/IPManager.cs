@@ -66,12 +66,10 @@ namespace BRINELIO.Common
             int groupLen = sourceIPGroup.Length;
             for (int i = 0; i < groupLen; i++)
             {
-                if (targetIPGroup[i] == "*")
-                    return true;
-
+                // A "*" segment matches any value, and the later segments are still checked.
                 // Segments are compared as plain text, so "1" and "001" differ. Both sides need
                 // the same padding.
-                if (sourceIPGroup[i] != targetIPGroup[i])
+                if (targetIPGroup[i] != "*" && sourceIPGroup[i] != targetIPGroup[i])
                 {
                     return false;
                 }

@@ -565,7 +565,7 @@ namespace BRINELIO.Common
         /// <returns>转换后的图片流</returns>
         public static byte[] ConvertImageFormat(this System.IO.Stream stream, int quality)
         {
-            return ConvertImageFormat(stream, ".png", ImageHelper.defaultQuality);
+            return ConvertImageFormat(stream, ".png", quality);
         }
 
         /// <summary>
@@ -576,7 +576,7 @@ namespace BRINELIO.Common
         /// <returns>转换后的图片字节数组</returns>
         public static byte[] ConvertImageFormat(this byte[] bytes, int quality)
         {
-            return ConvertImageFormat(bytes, ".png", ImageHelper.defaultQuality);
+            return ConvertImageFormat(bytes, ".png", quality);
         }
 
         /// <summary>
@@ -644,7 +644,11 @@ namespace BRINELIO.Common
                             case "jpeg":
                             case "jpe":
                             case "jpg":
-                                image.Save(ms, ImageFormat.Jpeg);
+                                using (EncoderParameters ep = new EncoderParameters())
+                                {
+                                    ep.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, new long[] { quality });
+                                    image.Save(ms, ImageCodecInfo.GetImageEncoders().First(m => m.FormatID == ImageFormat.Jpeg.Guid), ep);
+                                }
                                 break;
                             case "png":
                                 image.Save(ms, ImageFormat.Png);
@@ -840,7 +844,7 @@ namespace BRINELIO.Common
 
             if (propertyItem != null && !string.IsNullOrWhiteSpace(value))
             {
-                propertyItem.Len = value.Length;
+                propertyItem.Len = Encoding.UTF8.GetByteCount(value + "\0");
                 // The text is stored as UTF-8 with a terminating NUL, as ASCII-type tags expect.
                 propertyItem.Value = Encoding.UTF8.GetBytes(value + "\0");
             }
@@ -856,13 +860,11 @@ namespace BRINELIO.Common
         private static Image GetImage(this byte[] bytes)
         {
             Image image = null;
-            // Null, empty or 239-byte input gives null instead of an image.
+            // Null, empty or 239-byte input gives null instead of an image. The stream is left
+            // open, since the image reads from it for as long as it lives.
             if (bytes != null && bytes.Length > 0 && bytes.Length != 239)
             {
-                using (MemoryStream ms = new MemoryStream(bytes))
-                {
-                    image = Image.FromStream(ms);
-                }
+                image = Image.FromStream(new MemoryStream(bytes));
             }
             return image;
         }

@@ -59,10 +59,10 @@ namespace BRINELIO.Common
         /// <returns>序列化Json串</returns>
         public static string SerializeJson<T>(this T helper)
         {
-            // A value that IsNull treats as empty gives the literal "null", which includes 0, a
-            // blank string, 0.005 and the SQL minimum date, not just a null reference.
+            // Only a null reference gives the literal "null"; 0, a blank string and other values
+            // are serialized as they are.
             string result = "null";
-            if (!helper.IsNull())
+            if (helper != null)
             {
                 try
                 {

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 
 namespace BRINELIO.Common
@@ -9,11 +10,12 @@ namespace BRINELIO.Common
     public class RandomChar
     {
         /// <summary>
-        /// One Random is shared by every caller, and System.Random is not thread-safe, so
-        /// concurrent callers can damage its state.
+        /// One Random is shared by every caller. System.Random is not thread-safe, so Next runs
+        /// under a lock.
         /// </summary>
         static Random random = new Random();
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static char Next()
         {
             char result;

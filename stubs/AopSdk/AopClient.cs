@@ -87,16 +87,18 @@ namespace Aop.Api
                     else
                         payment.Refunds.Add(content.out_request_no ?? string.Empty, content.refund_amount);
                 }
-                else if (failure == null && !payment.Refunds.ContainsKey(content.out_request_no ?? string.Empty))
-                {
-                    failure = "退款不存在";
-                }
 
                 response.Code = failure == null ? "10000" : "40004";
                 response.Msg = failure == null ? "Success" : "Business Failed";
                 response.SubMsg = failure;
                 var refundResponse = response as AlipayTradeRefundResponse;
                 if (refundResponse != null && payment != null) refundResponse.TradeNo = payment.TradeNo;
+                // A refund query of a paid trade succeeds whether or not the refund was made; only a
+                // made refund comes back with its amount.
+                var queryResponse = response as AlipayTradeFastpayRefundQueryResponse;
+                decimal refundAmount;
+                if (queryResponse != null && payment != null && payment.Refunds.TryGetValue(content.out_request_no ?? string.Empty, out refundAmount))
+                    queryResponse.RefundAmount = refundAmount.ToString("0.00");
             }
             return response;
         }

@@ -30,6 +30,10 @@ namespace Aop.Api.Response
     /// </summary>
     public class AlipayTradeFastpayRefundQueryResponse : AopResponse
     {
+        /// <summary>
+        /// 该笔退款的金额；退款不存在或未成功时为空
+        /// </summary>
+        public string RefundAmount { get; set; }
     }
 }
 

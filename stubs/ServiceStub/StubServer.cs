@@ -79,7 +79,8 @@ namespace ServiceStub
 
                 var url = new Uri(new Uri("http://127.0.0.1/"), requestLine[1]);
                 var remote = ((IPEndPoint)client.Client.RemoteEndPoint).Address;
-                string contentType = "application/json; charset=utf-8";
+                // JSON replies name no charset: JSON text is UTF-8, and clients must read it so.
+                string contentType = "application/json";
                 string reply;
                 if (url.AbsolutePath.Equals("/ip2city.asp", StringComparison.OrdinalIgnoreCase))
                 {
@@ -107,8 +108,7 @@ namespace ServiceStub
         }
 
         /// <summary>
-        /// Form fields may arrive URL-encoded or raw (the client can send Base64 without encoding),
-        /// so values are unescaped without turning "+" into a space.
+        /// Form fields are URL-decoded as a form server decodes them, so a raw "+" reads as a space.
         /// </summary>
         private static Dictionary<string, string> ParseForm(string body)
         {
@@ -116,7 +116,7 @@ namespace ServiceStub
             foreach (string pair in body.Split('&'))
             {
                 int equals = pair.IndexOf('=');
-                if (equals > 0) form[pair.Substring(0, equals)] = Uri.UnescapeDataString(pair.Substring(equals + 1));
+                if (equals > 0) form[pair.Substring(0, equals)] = System.Web.HttpUtility.UrlDecode(pair.Substring(equals + 1));
             }
             return form;
         }

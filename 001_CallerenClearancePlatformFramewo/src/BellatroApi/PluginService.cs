@@ -36,13 +36,13 @@ namespace Calleren.ClearancePlatform.Framework.BellatroApi
             var secret = PluginUtils.CreateSign(content2, PluginUtils.AppSecret);
             dict.Add("secret", secret);
             dict.Add("content", content2);
-            string response = PluginUtils.DoPost(PluginUtils.ServiceApiUrl, dict, false);
+            string response = PluginUtils.DoPost(PluginUtils.ServiceApiUrl, dict);
             // GetResponseInfo returns null for an empty reply or one it cannot parse, so ret can
             // be null.
             var ret = PluginUtils.GetResponseInfo(response);
 
-            // Built without URL encoding, like the body DoPost sends here. It includes the secret
-            // field.
+            // Built without URL encoding, so it reads as plain text; the body DoPost sends is
+            // URL-encoded. It includes the secret field.
             requestStr = PluginUtils.DictionaryToString(dict, '&', false);
             responesStr = response;
             return ret;
@@ -78,11 +78,11 @@ namespace Calleren.ClearancePlatform.Framework.BellatroApi
             string json = _jsSerializer.Serialize(cancelOrderInfo);
             string content2 = json; 
 
-            var secret = PluginUtils.AppSecret;
+            var secret = PluginUtils.CreateSign(content2, PluginUtils.AppSecret);
 
             dict.Add("secret", secret);
             dict.Add("content", content2);
-            string response = PluginUtils.DoPost(PluginUtils.ServiceApiUrl, dict, false);
+            string response = PluginUtils.DoPost(PluginUtils.ServiceApiUrl, dict);
             var ret = PluginUtils.GetResponseInfo(response);
 
             requestStr = PluginUtils.DictionaryToString(dict, '&', false);
@@ -115,7 +115,7 @@ namespace Calleren.ClearancePlatform.Framework.BellatroApi
 
             dict.Add("secret", secret);
             dict.Add("content", content2);
-            string response = PluginUtils.DoPost(PluginUtils.ServiceApiUrl, dict, false);
+            string response = PluginUtils.DoPost(PluginUtils.ServiceApiUrl, dict);
             var ret = PluginUtils.GetResponseInfo(response);
 
             return ret;
@@ -144,7 +144,7 @@ namespace Calleren.ClearancePlatform.Framework.BellatroApi
 
             dict.Add("secret", secret);
             dict.Add("content", content2);
-            string response = PluginUtils.DoPost(PluginUtils.ServiceApiUrl, dict, false);
+            string response = PluginUtils.DoPost(PluginUtils.ServiceApiUrl, dict);
             // Null when the reply is empty or cannot be parsed as a StockResponse.
             var ret = PluginUtils.GetStockResponseInfo(response);
 
@@ -170,7 +170,7 @@ namespace Calleren.ClearancePlatform.Framework.BellatroApi
             var secret = PluginUtils.CreateSign(content2, PluginUtils.AppSecret);
             dict.Add("secret", secret);
             dict.Add("content", content2);
-            string response = PluginUtils.DoPost(PluginUtils.ServiceApiUrl, dict, false);
+            string response = PluginUtils.DoPost(PluginUtils.ServiceApiUrl, dict);
             var ret = PluginUtils.GetResponseInfo(response);
 
             requestStr = PluginUtils.DictionaryToString(dict, '&', false);

@@ -205,7 +205,9 @@ namespace Calleren.ClearancePlatform.Framework.BellatroApi
             try
             {
                 HttpWebResponse rsp = (HttpWebResponse)req.GetResponse();
-                Encoding encoding = Encoding.GetEncoding(rsp.CharacterSet);
+                // A reply that names no charset is read as UTF-8, the charset of the request.
+                Encoding encoding = rsp.ContentType != null && rsp.ContentType.IndexOf("charset=", StringComparison.OrdinalIgnoreCase) >= 0
+                    ? Encoding.GetEncoding(rsp.CharacterSet) : Encoding.UTF8;
                 var strResponse = GetResponseAsString(rsp, encoding);
                 _logger.Debug(string.Format("POST to \r\n{0}\r\nBody:\r\n{1}\r\n\r\nResponse:\r\n{2}", url,
                     logParameterStr, strResponse));

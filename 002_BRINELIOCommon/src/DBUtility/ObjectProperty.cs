@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -28,7 +29,7 @@ namespace BRINELIO.Common.DBUtility
         /// <summary>
         /// 属性字符字典
         /// </summary>
-        private static readonly Dictionary<Type, ObjectProperty[]> Cache = new Dictionary<Type, ObjectProperty[]>();
+        private static readonly ConcurrentDictionary<Type, ObjectProperty[]> Cache = new ConcurrentDictionary<Type, ObjectProperty[]>();
 
         /// <summary>
         /// 获取属性
@@ -63,7 +64,7 @@ namespace BRINELIO.Common.DBUtility
                 list.Add(objPro);
             }
             if (list != null && list.Count > 0) result = list.ToArray();
-            Cache.Add(type, result);
+            Cache[type] = result;
             return result;
         }
 

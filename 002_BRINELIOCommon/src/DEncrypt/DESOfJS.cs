@@ -1,6 +1,7 @@
 namespace BRINELIO.Common.DEncrypt
 {
     using System;
+    using System.Configuration;
     using System.Text;
 
     /// <summary>
@@ -8,7 +9,10 @@ namespace BRINELIO.Common.DEncrypt
     /// </summary>
     public static class DESOfJS
     {
-        private const string defaultKey = "DEFAULT_KEY_PLACEHOLDER";
+        /// <summary>
+        /// The key of the one-argument overloads, read from the DESOfJSKey setting.
+        /// </summary>
+        private static readonly string defaultKey = ConfigurationManager.AppSettings["DESOfJSKey"];
         public static string Encrypt(string Text)
         {
             return Encrypt(Text, defaultKey);
@@ -28,9 +32,9 @@ namespace BRINELIO.Common.DEncrypt
 
         public static string Decrypt(string Text, string sKey)
         {
-            if (string.IsNullOrWhiteSpace(Text))
+            if (string.IsNullOrWhiteSpace(Text) || string.IsNullOrWhiteSpace(sKey))
                 return null;
-            return DES(sKey, HexToString(Text), false);
+            return DES(sKey.Trim(), HexToString(Text), false);
         }
         #region Private Helper
         private static string DES(string key, string message, bool encrypt, bool mode = false, string iv = "", int padding = 0)

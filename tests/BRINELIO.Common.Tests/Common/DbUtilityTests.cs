@@ -1,5 +1,8 @@
+using System;
+using System.Collections.Concurrent;
 using System.Data;
 using System.Linq;
+using System.Threading;
 using BRINELIO.Common.DBUtility;
 using Xunit;
 
@@ -13,6 +16,11 @@ namespace BRINELIO.Common.Tests.Common
         public int Age { get; set; }
 
         public int ReadOnly { get { return 1; } }
+    }
+
+    public class Holder<T>
+    {
+        public T Value { get; set; }
     }
 
     public class DbUtilityTests
@@ -53,6 +61,34 @@ namespace BRINELIO.Common.Tests.Common
             properties[1].Setter(row, 30);
             Assert.Equal("Tom", row.Name);
             Assert.Equal(30, row.Age);
+        }
+
+        [Fact]
+        public void PropertiesOfANewTypeCanBeAskedForByThreadsAtOnce()
+        {
+            var errors = new ConcurrentBag<Exception>();
+            Type type = typeof(int);
+            for (int round = 0; round < 20; round++)
+            {
+                type = typeof(Holder<>).MakeGenericType(type);
+                Type fresh = type;
+                var barrier = new Barrier(4);
+                var threads = Enumerable.Range(0, 4).Select(_ => new Thread(() =>
+                {
+                    barrier.SignalAndWait();
+                    try
+                    {
+                        Assert.Equal("Value", ObjectProperty.GetProperties(fresh).Single().Info.Name);
+                    }
+                    catch (Exception ex)
+                    {
+                        errors.Add(ex);
+                    }
+                })).ToList();
+                threads.ForEach(t => t.Start());
+                threads.ForEach(t => t.Join());
+            }
+            Assert.Empty(errors);
         }
 
         [Fact]

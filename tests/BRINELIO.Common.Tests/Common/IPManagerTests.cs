@@ -29,6 +29,8 @@ namespace BRINELIO.Common.Tests.Common
         {
             Assert.True(IPManager.InIP("192.168.001.004", "192.168.001.004"));
             Assert.True(IPManager.InIP("192.168.001.004", "192.168.*.*"));
+            Assert.True(IPManager.InIP("192.168.001.004", "192.*.001.004"));
+            Assert.False(IPManager.InIP("192.168.001.004", "192.*.001.005"));
             Assert.False(IPManager.InIP("192.168.001.004", "192.168.001.005"));
             Assert.False(IPManager.InIP("192.168.1.4", "192.168.001.004"));
             Assert.False(IPManager.InIP("", "*"));

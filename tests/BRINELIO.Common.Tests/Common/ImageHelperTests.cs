@@ -18,6 +18,20 @@ namespace BRINELIO.Common.Tests.Common
             }
         }
 
+        private static byte[] Noise(int size)
+        {
+            var random = new Random(1);
+            using (var bitmap = new Bitmap(size, size))
+            using (var ms = new MemoryStream())
+            {
+                for (int x = 0; x < size; x++)
+                    for (int y = 0; y < size; y++)
+                        bitmap.SetPixel(x, y, System.Drawing.Color.FromArgb(random.Next(256), random.Next(256), random.Next(256)));
+                bitmap.Save(ms, ImageFormat.Png);
+                return ms.ToArray();
+            }
+        }
+
         private static ImageFormat FormatOf(byte[] bytes)
         {
             using (var image = Image.FromStream(new MemoryStream(bytes)))
@@ -59,6 +73,8 @@ namespace BRINELIO.Common.Tests.Common
             Assert.Equal(ImageFormat.Bmp, FormatOf(png.ConvertImageFormat("BMP")));
             Assert.Equal(ImageFormat.Gif, FormatOf(new MemoryStream(png).ConvertImageFormat("gif")));
             Assert.Throws<Exception>(() => png.ConvertImageFormat(".xyz"));
+            byte[] noise = Noise(64);
+            Assert.True(noise.ConvertImageFormat(".jpg", 10).Length < noise.ConvertImageFormat(".jpg", 90).Length);
         }
 
         [Fact]

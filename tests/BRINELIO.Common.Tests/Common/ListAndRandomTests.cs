@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Threading;
 using BRINELIO.Common.CollectionsExtensions;
 using Xunit;
 
@@ -44,6 +45,18 @@ namespace BRINELIO.Common.Tests.Common
             Assert.Matches("^[A-Z]{4}$", RandomUtil.GetRandomLetter(4));
             Assert.Matches("^" + DateTime.Now.ToString("yyyyMMdd") + "[0-9]{7}$", RandomUtil.GenerateOrderId());
             Assert.Matches("^[0-9A-Za-z]{5}$", RandomChar.GetRandomString(-5));
+        }
+
+        [Fact]
+        public void RandomStringsStayRandomAfterConcurrentCallers()
+        {
+            var threads = Enumerable.Range(0, 4).Select(_ => new Thread(() =>
+            {
+                for (int i = 0; i < 100000; i++) RandomChar.GetRandomString(8);
+            })).ToList();
+            threads.ForEach(t => t.Start());
+            threads.ForEach(t => t.Join());
+            Assert.NotEqual(RandomChar.GetRandomString(16), RandomChar.GetRandomString(16));
         }
 
         [Fact]

@@ -52,7 +52,7 @@ namespace BRINELIO.Common.Tests.Common
             string path = Path.Combine(folder, "note.json");
             new Note { Title = "t" }.SaveJosn(path);
             Assert.Equal("{\"Title\":\"t\",\"Count\":0}", File.ReadAllText(path));
-            Assert.Equal("null", "".SerializeJson());
+            Assert.Equal("\"\"", "".SerializeJson());
             Directory.Delete(folder, true);
         }
 

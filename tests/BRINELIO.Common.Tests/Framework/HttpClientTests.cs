@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Net.Http;
+using System.Security.Claims;
 using System.Text;
 using System.Web;
 using Calleren.ClearancePlatform.Framework.HttpClients;
@@ -92,6 +93,20 @@ namespace BRINELIO.Common.Tests.Framework
         }
 
         [Fact]
+        public void RelativeUrlsGoToTheBaseAddressWithStringsAsGiven()
+        {
+            using (var listener = new TestListener(context =>
+                TestListener.Reply(context, Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new { Name = context.Request.Url.AbsolutePath + " " + context.Request.QueryString["Name"] })))))
+            using (var client = new HttpClient { BaseAddress = new Uri(listener.Url) })
+            {
+                var typed = client.SendAsync<Parcel, Parcel>("parcels", HttpMethod.Get, new Parcel { Name = "a\"b\\c" }, false).Result;
+                Assert.Equal("/parcels a\"b\\c", typed.Name);
+                var untyped = client.SendAsync<Parcel>("parcels?page=1", HttpMethod.Get, new { Name = "x\"y" }, false).Result;
+                Assert.Equal("/parcels x\"y", untyped.Name);
+            }
+        }
+
+        [Fact]
         public void CompressedPostIsDeflatedBothWays()
         {
             string seen = null;
@@ -169,6 +184,12 @@ namespace BRINELIO.Common.Tests.Framework
                     client.SetToken();
                     Assert.Equal("Bearer abc", client.DefaultRequestHeaders.Authorization.ToString());
                 }
+
+                HttpContext.Current = FakeRequest.Context();
+                HttpContext.Current.User = new ClaimsPrincipal(new ClaimsIdentity());
+                var anonymous = new HttpClient();
+                anonymous.SetToken();
+                Assert.Null(anonymous.DefaultRequestHeaders.Authorization);
             }
             finally
             {

@@ -17,10 +17,12 @@ namespace BRINELIO.Common.Tests.Framework
         private string AddOrder(string code)
         {
             string request, response;
-            var reply = _service.SubAddSaleOrder("{\"orderCode\":\"" + code + "\",\"itemCode\":\"SKU1\"}", out request, out response);
+            string content = "{\"orderCode\":\"" + code + "\",\"itemCode\":\"SKU1\",\"note\":\"易碎\"}";
+            var reply = _service.SubAddSaleOrder(content, out request, out response);
             Assert.Equal("success", reply.flag);
+            Assert.Equal("订单已接收：" + code, reply.message);
             Assert.Contains("service=subAddSaleOrder", request);
-            Assert.Contains("content=" + PluginUtils.EncodeBase64Utf8("{\"orderCode\":\"" + code + "\",\"itemCode\":\"SKU1\"}"), request);
+            Assert.Contains("content=" + PluginUtils.EncodeBase64Utf8(content), request);
             Assert.Contains("\"flag\":\"success\"", response);
             return code;
         }
@@ -40,6 +42,7 @@ namespace BRINELIO.Common.Tests.Framework
             Assert.Equal("success", cancel.flag);
             Assert.Contains("encrypt=0", request);
             Assert.Contains("content={\"orderCode\":\"SO-1\"}", request);
+            Assert.DoesNotContain(PluginUtils.AppSecret, request);
         }
 
         [Fact]

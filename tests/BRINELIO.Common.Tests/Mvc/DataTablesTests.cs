@@ -30,8 +30,10 @@ namespace BRINELIO.Common.Tests.Mvc
             {""data"":""Note"",""name"":""Note"",""search"":{""value"":""x""}},
             {""data"":""City"",""name"":""City"",""search"":{""value"":""a,b""}},
             {""data"":""Age"",""name"":""Age"",""search"":{""value"":""x""}},
-            {""data"":""City"",""name"":""City"",""search"":{""value"":""""}}],
-            ""order"":[{""column"":5,""dir"":""desc""},{""column"":7,""dir"":""asc""},{""column"":6,""dir"":""up""}]}";
+            {""data"":""City"",""name"":""City"",""search"":{""value"":""""}},
+            {""data"":"""",""name"":""City"",""search"":{""value"":""""}}],
+            ""order"":[{""column"":5,""dir"":""desc""},{""column"":7,""dir"":""asc""},{""column"":6,""dir"":""up""},
+                {""column"":8,""dir"":""asc""},{""column"":1,""dir"":""desc""},{""column"":12,""dir"":""asc""}]}";
 
         [Fact]
         public void FilterSortAndPagingComeFromTheRequest()
@@ -41,7 +43,7 @@ namespace BRINELIO.Common.Tests.Mvc
                 + " AND DATEDIFF(day,'2026-01-01 00:00:00',Created)>=0 AND DATEDIFF(day,'2026-01-31 00:00:00',Created)<=0"
                 + " AND Age = 30 AND Score IN (1,2) AND user_name = 'o''k' AND Note = 'x' AND City IN ('a','b')", param.GetFilter<Member>("Name，Title"));
             Assert.StartsWith("(Name like '%o''k%') AND", param.GetFilter<Member>(null));
-            Assert.Equal("Age desc,user_name asc", param.GetSort<Member>());
+            Assert.Equal("Age desc,user_name asc,Note asc,Active desc,City asc", param.GetSort<Member>());
             Assert.Equal(3, param.PageIndex);
             Assert.Equal(10, param.PageSize);
             Assert.Equal(0, new DataTablesParam().PageIndex);

@@ -76,7 +76,7 @@ namespace BRINELIO.Common.Tests.Mvc
         {
             Assert.Equal(" select * from(  select row_number() over(order by tempColumn)tempRowNumber,*  from (select top 20 tempColumn=0,* from T)t  )tt where tempRowNumber>10 ",
                 PageHelper.CreatePageSql("T", 10, 20).ToString());
-            Assert.EndsWith("where tempRowNumber>10 and a=1 ", PageHelper.CreatePageSql("T", 10, 20, "a=1").ToString());
+            Assert.EndsWith("from (select top 20 tempColumn=0,* from T where a=1)t  )tt where tempRowNumber>10 ", PageHelper.CreatePageSql("T", 10, 20, "a=1").ToString());
             Assert.Equal("SELECT COUNT(1) FROM T WHERE 1=1 AND a=1  select * from(  select row_number() over(order by tempColumn)tempRowNumber,*  from (SELECT TOP 20 tempColumn=0,* FROM T WHERE 1=1 AND a=1  ORDER BY Id)t  )tt where tempRowNumber>10 ",
                 PageHelper.CreatePageSql(new StringBuilder("SELECT TOP {0} tempColumn=0,* FROM T"), new StringBuilder("SELECT COUNT(1) FROM T"), 2, 10, "AND a=1", "Id").ToString());
             Assert.Contains("FROM T WHERE 1=1 AND a=1 ", PageHelper.CreatePageSql(new StringBuilder("SELECT TOP {0} * FROM T"), new StringBuilder("SELECT COUNT(1) FROM T"), 1, 10, "1=1 AND a=1", "Id").ToString());
@@ -88,6 +88,7 @@ namespace BRINELIO.Common.Tests.Mvc
         public void SortTextFromAModelAndFromJson()
         {
             Assert.Equal("[user_name] ASC,[Age] DESC", new MemberSort { Name = true, Age = false, PageIndex = 2 }.ToModelBySort());
+            Assert.Equal("[user_name] ASC,[Age] DESC", ((object)new MemberSort { Name = true, Age = false }).ToModelBySort());
             string json = "[{\"field\":\"Name\",\"asc\":true},{\"field\":\"Age\",\"asc\":false}]";
             Assert.Equal("[Name] ASC,[Age] DESC", json.ToSortByJsonSort());
             Assert.Equal("[u].[Name] ASC,[u].[Age] DESC", json.ToSortByJsonSort("u"));

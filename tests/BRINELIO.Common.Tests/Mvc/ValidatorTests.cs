@@ -20,6 +20,11 @@ namespace BRINELIO.Common.Tests.Mvc
         [RequiredCompare("Kind")]
         public string Reason { get; set; }
 
+        public int? Grade { get; set; }
+
+        [RequiredCompare("Grade")]
+        public string Remark { get; set; }
+
         [GreaterThan(0)]
         public int? Count { get; set; }
 
@@ -50,9 +55,10 @@ namespace BRINELIO.Common.Tests.Mvc
             var booking = Valid();
             booking.Arrival = DateTime.Now;
             booking.Kind = 0;
+            booking.Grade = 0;
             booking.Count = 0;
             booking.Rate = null;
-            Assert.Equal(new[] { "到达时间必须大于当前时间", "原因不能为空", "Count的值必须大于0", "Rate的值必须大于0.5" }, Errors(booking));
+            Assert.Equal(new[] { "到达时间必须大于当前时间", "原因不能为空", "Remark不能为空", "Count的值必须大于0", "Rate的值必须大于0.5" }, Errors(booking));
             Assert.True(new GreaterThanAttribute(0).IsValid(0.5m));
             Assert.False(new GreaterThanAttribute(0).IsValid(0m));
         }

@@ -152,7 +152,7 @@ namespace System.Net.Http
                 && HttpContext.Current != null
                 && HttpContext.Current.User != null
                 && HttpContext.Current.User.Identity != null
-                && !HttpContext.Current.User.Identity.AuthenticationType.Equals("Forms", StringComparison.OrdinalIgnoreCase)
+                && !"Forms".Equals(HttpContext.Current.User.Identity.AuthenticationType, StringComparison.OrdinalIgnoreCase)
                 && HttpContext.Current.User.Identity.IsAuthenticated)
             {
                 // The cast throws if the identity is not a ClaimsIdentity, and .Value throws if
@@ -253,18 +253,18 @@ namespace System.Net.Http
                     dictionary = (IDictionary<string, Object>) obj;
                 foreach (KeyValuePair<string, Object> kvp in dictionary)
                 {
-                    // Null values are left out. Values are JSON-serialized and stripped of
-                    // surrounding quotes, so "abc" is sent as abc and 5 as 5.
+                    // Null values are left out. Strings are sent as they are; other values are
+                    // JSON-serialized and stripped of surrounding quotes, so 5 is sent as 5.
                     if (kvp.Value != null)
                         builder.AppendFormat("&{0}={1}", HttpUtility.UrlEncode(kvp.Key),
-                            HttpUtility.UrlEncode(JsonConvert.SerializeObject(kvp.Value).Trim('"')));
+                            HttpUtility.UrlEncode(kvp.Value as string ?? JsonConvert.SerializeObject(kvp.Value).Trim('"')));
                 }
                 if (requestUrl == null)
                     throw new ArgumentException("该参数不是有效的 URL 地址。", "url");
                 // A "?" is added only when the URL has no query yet; otherwise pairs follow with
                 // "&". The leading "&" from the builder is trimmed.
-                requestUrl = CreateUri(requestUrl.AbsoluteUri.Trim('?') +
-                                       (string.IsNullOrWhiteSpace(requestUrl.Query.Trim('?')) ? "?" : "&") +
+                requestUrl = CreateUri(requestUrl.OriginalString.Trim('?') +
+                                       (requestUrl.OriginalString.Trim('?').Contains("?") ? "&" : "?") +
                                        builder.ToString().Trim(new[] {'?', '&'}));
             }
             httpRequestMessage = new HttpRequestMessage(method, requestUrl);
@@ -308,12 +308,12 @@ namespace System.Net.Http
                     {
                         if (kvp.Value != null)
                             builder.AppendFormat("&{0}={1}", HttpUtility.UrlEncode(kvp.Key),
-                                HttpUtility.UrlEncode(JsonConvert.SerializeObject(kvp.Value).Trim('"')));
+                                HttpUtility.UrlEncode(kvp.Value as string ?? JsonConvert.SerializeObject(kvp.Value).Trim('"')));
                     }
                     if (requestUrl == null)
                         throw new ArgumentException("该参数不是有效的 URL 地址。", "url");
-                    requestUrl = CreateUri(requestUrl.AbsoluteUri.Trim('?') +
-                                           (string.IsNullOrWhiteSpace(requestUrl.Query.Trim('?')) ? "?" : "&") +
+                    requestUrl = CreateUri(requestUrl.OriginalString.Trim('?') +
+                                           (requestUrl.OriginalString.Trim('?').Contains("?") ? "&" : "?") +
                                            builder.ToString().Trim(new[] {'?', '&'}));
                 }
                 httpRequestMessage = new HttpRequestMessage(method, requestUrl);

@@ -101,9 +101,9 @@ namespace BRINELIO.Common.Pay.Alipay.Refund
             AlipayTradeFastpayRefundQueryResponse response = client.Execute(req);
             log.InfoFormat("【支付宝退款查询】返回信息：{0}", JsonConvert.SerializeObject(response));
 
-            // Status reflects only that the query call returned success; no refund field of the
-            // response is read.
-            if (response.Code == "10000" && response.Msg == "Success")
+            // A successful query call says only that the trade was found; the refund was made when
+            // the reply carries its amount.
+            if (response.Code == "10000" && response.Msg == "Success" && !string.IsNullOrEmpty(response.RefundAmount))
             {
                 return new AliRefundMsg() { Status = true };
             }

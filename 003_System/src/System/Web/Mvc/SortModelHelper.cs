@@ -19,7 +19,7 @@ namespace System.Web.Mvc
             if (model == null) return string.Empty;
             List<string> sort = new List<string>();
             //获取当前所有的属性集合
-            Type type = typeof(TModel);
+            Type type = model.GetType();
             // PageIndex and PageSize are paging values, not sort flags, so they are skipped. Every
             // other public property becomes a sort column.
             foreach (var item in model.GetType().GetProperties().Where(item => !item.Name.Equals("PageIndex") && !item.Name.Equals("PageSize")))

@@ -67,7 +67,7 @@ namespace BRINELIO.Common.Mvc.DataTables
 
                     if (pInfo != null && pInfo.PropertyType.IsBooleanType())
                     {
-                        columnValue = Convert.ToBoolean(columnValue) ? "1" : "0";
+                        columnValue = columnValue == "1" || (columnValue != "0" && Convert.ToBoolean(columnValue)) ? "1" : "0";
                         filterList.Add(string.Format(ColumnValueSearchFormat, dbFieldName, columnValue));
                     }
                     else if (pInfo != null && pInfo.PropertyType.IsDateTimeType())
@@ -131,11 +131,11 @@ namespace BRINELIO.Common.Mvc.DataTables
                     if (!order.Dir.Trim().Equals("asc", StringComparison.OrdinalIgnoreCase) && !order.Dir.Trim().Equals("desc", StringComparison.OrdinalIgnoreCase))
                         continue;
 
-                    pInfo = type.GetProperty((sortColumn.Data??sortColumn.Name));
-                    attributes = pInfo.GetCustomAttributes(typeof(DataColumnAttribute), true);
-                    if (attributes != null) dbattr = (DataColumnAttribute)attributes.FirstOrDefault();
+                    pInfo = type.GetProperty(string.IsNullOrWhiteSpace(sortColumn.Data) ? sortColumn.Name : sortColumn.Data);
+                    attributes = pInfo != null ? pInfo.GetCustomAttributes(typeof(DataColumnAttribute), true) : null;
+                    dbattr = attributes != null ? (DataColumnAttribute)attributes.FirstOrDefault() : null;
 
-                    dbFieldName = (sortColumn.Data ?? sortColumn.Name);
+                    dbFieldName = string.IsNullOrWhiteSpace(sortColumn.Data) ? sortColumn.Name : sortColumn.Data;
                     if (dbattr != null) dbFieldName = dbattr.Name;
                     sortList.Add(string.Format("{0} {1}", dbFieldName, order.Dir));
                 }

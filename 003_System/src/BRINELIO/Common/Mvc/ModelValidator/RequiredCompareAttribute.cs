@@ -34,7 +34,7 @@ namespace BRINELIO.Common.Mvc.ModelValidator
 
            var info = validationContext.ObjectInstance.GetType().GetProperty(OtherProperty);
            object otherValue = info.GetValue(validationContext.ObjectInstance, null);
-           var compareValue = int.Parse(otherValue.ToString());
+           var compareValue = otherValue == null ? (int?)null : int.Parse(otherValue.ToString());
            if (compareValue == 0)
             {
                 if (value == null || string.IsNullOrWhiteSpace(value.ToString()))

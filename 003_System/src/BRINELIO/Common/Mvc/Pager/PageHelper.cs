@@ -21,8 +21,8 @@ namespace BRINELIO.Common.Mvc.Pager
             StringBuilder strSql = new StringBuilder();
             strSql.Append(" select * from( ");
             strSql.Append(" select row_number() over(order by tempColumn)tempRowNumber,* ");
-            strSql.Append(" from (select top " + TopIndex + " tempColumn=0,* from " + TableName + ")t ");
-            strSql.Append(" )tt where tempRowNumber>" + StartIndex + " and " + where + " ");
+            strSql.Append(" from (select top " + TopIndex + " tempColumn=0,* from " + TableName + " where " + where + ")t ");
+            strSql.Append(" )tt where tempRowNumber>" + StartIndex + " ");
             return strSql;
         }
 
