@@ -131,11 +131,11 @@ namespace BRINELIO.Common.Mvc.DataTables
                     if (!order.Dir.Trim().Equals("asc", StringComparison.OrdinalIgnoreCase) && !order.Dir.Trim().Equals("desc", StringComparison.OrdinalIgnoreCase))
                         continue;
 
-                    pInfo = type.GetProperty(string.IsNullOrWhiteSpace(sortColumn.Data) ? sortColumn.Name : sortColumn.Data);
+                    dbFieldName = string.IsNullOrWhiteSpace(sortColumn.Data) ? sortColumn.Name : sortColumn.Data;
+                    pInfo = type.GetProperty(dbFieldName);
                     attributes = pInfo != null ? pInfo.GetCustomAttributes(typeof(DataColumnAttribute), true) : null;
                     dbattr = attributes != null ? (DataColumnAttribute)attributes.FirstOrDefault() : null;
 
-                    dbFieldName = string.IsNullOrWhiteSpace(sortColumn.Data) ? sortColumn.Name : sortColumn.Data;
                     if (dbattr != null) dbFieldName = dbattr.Name;
                     sortList.Add(string.Format("{0} {1}", dbFieldName, order.Dir));
                 }
