@@ -25,8 +25,8 @@ namespace BRINELIO.Common
             if (string.IsNullOrEmpty(ip))
                 return null;
 
-            string requUrl = string.Format("http://ip.taobao.com/service/getIpInfo.php?ip={0}", ip);
-            HttpWebRequest request = WebRequest.Create(requUrl) as HttpWebRequest;
+            string requestUrl = string.Format("http://ip.taobao.com/service/getIpInfo.php?ip={0}", ip);
+            HttpWebRequest request = WebRequest.Create(requestUrl) as HttpWebRequest;
 
             request.Method = "GET";
             // Network failures and non-success HTTP statuses surface from GetResponse as

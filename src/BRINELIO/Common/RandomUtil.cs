@@ -11,8 +11,8 @@ namespace BRINELIO.Common
         /// A pattern in which "*" is a digit or capital letter, "#" is a digit and "$" is a capital
         /// letter; every other character is copied as it is.
         /// </summary>
-        private string _strin;
-        private string _strout;
+        private string _pattern;
+        private string _output;
         private Random _rnd;
 
         public RandomUtil(string strin)
@@ -20,7 +20,7 @@ namespace BRINELIO.Common
             // Seeding from a new Guid keeps instances created within the same clock tick from
             // producing the same sequence.
             _rnd = new Random(Guid.NewGuid().GetHashCode());
-            this._strin = strin;
+            this._pattern = strin;
         }
 
         private string GetOneRandomNum(string format)
@@ -46,12 +46,12 @@ namespace BRINELIO.Common
 
         public string GetRandomNum()
         {
-            _strout = string.Empty;
-            for (int i = 0; i < this._strin.Length; i++)
+            _output = string.Empty;
+            for (int i = 0; i < this._pattern.Length; i++)
             {
-                _strout += this.GetOneRandomNum(_strin[i].ToString());
+                _output += this.GetOneRandomNum(_pattern[i].ToString());
             }
-            return _strout;
+            return _output;
         }
 
         /// <summary>

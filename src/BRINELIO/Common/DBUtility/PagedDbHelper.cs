@@ -105,9 +105,9 @@ namespace BRINELIO.Common.DBUtility
             var orderBySql = new StringBuilder();
             if (sortDict != null && sortDict.Count > 0)
             {
-                foreach (var dr in sortDict)
+                foreach (var pair in sortDict)
                 {
-                    orderBySql.AppendFormat("{0} {1},", dr.Key, dr.Value.Equals("ASC", StringComparison.OrdinalIgnoreCase) ? "DESC" : "ASC");
+                    orderBySql.AppendFormat("{0} {1},", pair.Key, pair.Value.Equals("ASC", StringComparison.OrdinalIgnoreCase) ? "DESC" : "ASC");
                 }
             }
 

@@ -26,11 +26,11 @@ namespace BRINELIO.Common.DBUtility
             string connectionString = ConfigurationManager.AppSettings[configName];
             if (string.IsNullOrWhiteSpace(connectionString) && ConfigurationManager.ConnectionStrings.Count > 0)
             {
-                ConnectionStringSettings seting = ConfigurationManager.ConnectionStrings[configName];
-                if (seting == null || string.IsNullOrWhiteSpace(seting.ConnectionString))
-                    seting = ConfigurationManager.ConnectionStrings["DefaultConnection"];
-                if (seting != null)
-                    connectionString = seting.ConnectionString;
+                ConnectionStringSettings setting = ConfigurationManager.ConnectionStrings[configName];
+                if (setting == null || string.IsNullOrWhiteSpace(setting.ConnectionString))
+                    setting = ConfigurationManager.ConnectionStrings["DefaultConnection"];
+                if (setting != null)
+                    connectionString = setting.ConnectionString;
             }
             string ConStringEncrypt = ConfigurationManager.AppSettings["ConStringEncrypt"]; //是否对连接字符串加密
             if (!string.IsNullOrWhiteSpace(ConStringEncrypt) &&

@@ -6,17 +6,17 @@ namespace Calleren.ClearancePlatform.Framework
     /// <summary>
     /// 服务基类
     /// </summary>
-    public class ServiceBase<TSeriveInterface, TService> where TService : TSeriveInterface
+    public class ServiceBase<TServiceInterface, TService> where TService : TServiceInterface
     {
         /// <summary>
         /// There is one instance per closed generic pair of interface and service types, created
         /// lazily by double-checked locking.
         /// </summary>
-        private static TSeriveInterface _instance;
+        private static TServiceInterface _instance;
 
         private static readonly object _lock = new object();
 
-        public static TSeriveInterface Instance
+        public static TServiceInterface Instance
         {
             get
             {
@@ -35,7 +35,7 @@ namespace Calleren.ClearancePlatform.Framework
                           System.Reflection.BindingFlags.Instance,
                           null, new Type[] { }, null);
                           var instance = (TService)constructor.Invoke(null);
-                        _instance = (TSeriveInterface)(object)instance;
+                        _instance = (TServiceInterface)(object)instance;
                     }
 
                     return _instance;

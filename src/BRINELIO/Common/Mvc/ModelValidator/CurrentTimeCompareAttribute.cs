@@ -12,7 +12,7 @@ namespace BRINELIO.Common.Mvc.ModelValidator
         /// 比较模式
         /// </summary>
         public int OtherProperty { get; private set; }
-        private string OtherPropertyName { get; set; }
+        private string CompareModeName { get; set; }
         /// <summary>
         /// 验证到日期
         /// </summary>
@@ -33,19 +33,19 @@ namespace BRINELIO.Common.Mvc.ModelValidator
             switch (compareMode)
             {
                 case -1:
-                    OtherPropertyName = "小于";
+                    CompareModeName = "小于";
                     break;
                 case 0:
-                    OtherPropertyName = "等于";
+                    CompareModeName = "等于";
                     break;
                 case 1:
-                    OtherPropertyName = "大于";
+                    CompareModeName = "大于";
                     break;
                 case 2:
-                    OtherPropertyName = "大于并等于";
+                    CompareModeName = "大于并等于";
                     break;
                 default:
-                    OtherPropertyName = "小于并等于";
+                    CompareModeName = "小于并等于";
                     break;
                     
             }
@@ -55,7 +55,7 @@ namespace BRINELIO.Common.Mvc.ModelValidator
         public override string FormatErrorMessage(string name)
         {
             return string.Format(ErrorMessageString,
-                name, OtherPropertyName);
+                name, CompareModeName);
         }
 
         public override bool IsValid(object value)

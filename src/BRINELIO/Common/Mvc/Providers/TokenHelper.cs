@@ -67,11 +67,11 @@ namespace BRINELIO.Common.Mvc.Providers
 
         public static int GetUserSource(this ApiController controller)
         {
-            int identity = 0;
+            int source = 0;
             ClaimsIdentity claimsIdentity = controller.User.Identity as ClaimsIdentity;
             if (claimsIdentity != null)
-                identity = int.Parse(claimsIdentity.FindFirstValue("urn:Subvert:UserSouce"));
-            return identity;
+                source = int.Parse(claimsIdentity.FindFirstValue("urn:Subvert:UserSouce"));
+            return source;
         }
 
         public static int GetUserIdentity(this ApiController controller)

@@ -30,12 +30,12 @@ namespace Calleren.ClearancePlatform.Framework.BellatroApi
                 {"encrypt", encrypt}
             };
             // The content is trimmed and Base64-encoded before signing, and the same string is
-            // sent as content. If content2 changed after CreateSign, the signature would no longer
-            // match the body.
-            string content2 = PluginUtils.EncodeBase64Utf8(content.Trim()).Trim();
-            var secret = PluginUtils.CreateSign(content2, PluginUtils.AppSecret);
+            // sent as content. If base64Content changed after CreateSign, the signature would no
+            // longer match the body.
+            string base64Content = PluginUtils.EncodeBase64Utf8(content.Trim()).Trim();
+            var secret = PluginUtils.CreateSign(base64Content, PluginUtils.AppSecret);
             dict.Add("secret", secret);
-            dict.Add("content", content2);
+            dict.Add("content", base64Content);
             string response = PluginUtils.DoPost(PluginUtils.ServiceApiUrl, dict);
             // GetResponseInfo returns null for an empty reply or one it cannot parse, so ret can
             // be null.
@@ -166,10 +166,10 @@ namespace Calleren.ClearancePlatform.Framework.BellatroApi
                 {"format", PluginUtils.Format},
                 {"encrypt", encrypt}
             };
-            string content2 = PluginUtils.EncodeBase64Utf8(content.Trim()).Trim();
-            var secret = PluginUtils.CreateSign(content2, PluginUtils.AppSecret);
+            string base64Content = PluginUtils.EncodeBase64Utf8(content.Trim()).Trim();
+            var secret = PluginUtils.CreateSign(base64Content, PluginUtils.AppSecret);
             dict.Add("secret", secret);
-            dict.Add("content", content2);
+            dict.Add("content", base64Content);
             string response = PluginUtils.DoPost(PluginUtils.ServiceApiUrl, dict);
             var ret = PluginUtils.GetResponseInfo(response);
 
