@@ -74,8 +74,7 @@ namespace BRINELIO.Common
         {
             // Throws ArgumentNullException for null and FormatException for text that is not valid
             // base64. The decoded bytes are returned with nothing appended.
-            byte[] arrBytes = Convert.FromBase64String(inputStr);
-            return arrBytes;
+            return Convert.FromBase64String(inputStr);
         }
 
         /// <summary>
@@ -835,7 +834,7 @@ namespace BRINELIO.Common
                             // id and type replaced.
                             propertyItem = img.PropertyItems.FirstOrDefault(m => m != null);
                             // Type 2 is the EXIF/GDI+ ASCII type, matching the text stored below.
-                            propertyItem.Type = (short)2;
+                            propertyItem.Type = 2;
                             propertyItem.Id = (int)property;
                         }
                     }

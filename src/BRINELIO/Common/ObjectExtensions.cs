@@ -24,8 +24,7 @@ namespace BRINELIO.Common
         {
             var serializer = new JavaScriptSerializer();
             var s = serializer.Serialize(input);
-            var t = serializer.Deserialize<T>(s);
-            return t;
+            return serializer.Deserialize<T>(s);
         }
 
         /// <summary>

@@ -101,7 +101,7 @@ namespace BRINELIO.Common
             for (int i = 0; i < 7; i++)
             {
                 int r = rnd.Next();
-                output += Convert.ToChar((ushort)(r % 10) + '0');
+                output += Convert.ToChar(r % 10 + '0');
             }
             return DateTime.Now.ToString("yyyyMMdd") + output;
         }

@@ -467,7 +467,7 @@ namespace BRINELIO.Common
             string failureMessage)
         {
             var current = HttpContext.Current;
-            var result = await Task<ResultMessage>.Factory.StartNew(() =>
+            return await Task<ResultMessage>.Factory.StartNew(() =>
             {
                 HttpContext.Current = current;
                 try
@@ -483,13 +483,12 @@ namespace BRINELIO.Common
                     return FailureResult(ex);
                 }
             });
-            return result;
         }
 
         public static async Task<ResultMessage> GetAsync(Action action)
         {
             var current = HttpContext.Current;
-            var result = await Task<ResultMessage>.Factory.StartNew(() =>
+            return await Task<ResultMessage>.Factory.StartNew(() =>
             {
                 // HttpContext.Current does not flow to the thread-pool thread that StartNew uses,
                 // so it is set again there before the delegate runs.
@@ -504,13 +503,12 @@ namespace BRINELIO.Common
                     return FailureResult(ex);
                 }
             });
-            return result;
         }
 
         public static async Task<ResultMessage<TData>> GetAsync<TData>(Func<TData> function)
         {
             var current = HttpContext.Current;
-            var result = await Task<ResultMessage<TData>>.Factory.StartNew(() =>
+            return await Task<ResultMessage<TData>>.Factory.StartNew(() =>
             {
                 HttpContext.Current = current;
                 try
@@ -523,14 +521,13 @@ namespace BRINELIO.Common
                     return FailureResult<TData>(ex);
                 }
             });
-            return result;
         }
 
         public static async Task<ResultMessage<TData>> GetAsync<TData>(Func<TData> function, string succeedMessage,
             string failureMessage)
         {
             var current = HttpContext.Current;
-            var result = await Task<ResultMessage<TData>>.Factory.StartNew(() =>
+            return await Task<ResultMessage<TData>>.Factory.StartNew(() =>
             {
                 HttpContext.Current = current;
                 try
@@ -548,7 +545,6 @@ namespace BRINELIO.Common
                     return FailureResult<TData>(ex);
                 }
             });
-            return result;
         }
 
         /// <summary>

@@ -226,25 +226,23 @@ namespace BRINELIO.Common
             // HttpContext.Current is bound to the request thread and is null on a pool thread, so
             // it is captured here and restored inside the task.
             HttpContext httpContext = HttpContext.Current;
-            ResultMessage<TData> result =
-                await Task<ResultMessage<TData>>.Factory.StartNew(() =>
+            return await Task<ResultMessage<TData>>.Factory.StartNew(() =>
+            {
+                // Without this, code inside function that reads HttpContext.Current would see
+                // null on the worker thread.
+                HttpContext.Current = httpContext;
+                try
                 {
-                    // Without this, code inside function that reads HttpContext.Current would see
-                    // null on the worker thread.
-                    HttpContext.Current = httpContext;
-                    try
-                    {
-                        var data = function.Invoke();
-                        return ResultMessage.SucceedResult<TData>(data);
-                    }
-                    catch (Exception ex)
-                    {
-                        // Any exception thrown by function is turned into a failure result here,
-                        // so the returned task does not fault because of it.
-                        return ResultMessage.FailureResult<TData>(ex);
-                    }
-                });
-            return result;
+                    var data = function.Invoke();
+                    return ResultMessage.SucceedResult<TData>(data);
+                }
+                catch (Exception ex)
+                {
+                    // Any exception thrown by function is turned into a failure result here,
+                    // so the returned task does not fault because of it.
+                    return ResultMessage.FailureResult<TData>(ex);
+                }
+            });
         }
 
         /// <summary>
@@ -258,23 +256,21 @@ namespace BRINELIO.Common
             string failureMessage)
         {
             HttpContext httpContext = HttpContext.Current;
-            ResultMessage<TData> result =
-                await Task<ResultMessage<TData>>.Factory.StartNew(() =>
+            return await Task<ResultMessage<TData>>.Factory.StartNew(() =>
+            {
+                HttpContext.Current = httpContext;
+                try
                 {
-                    HttpContext.Current = httpContext;
-                    try
-                    {
-                        var data = function.Invoke();
-                        // A null result counts as failure and uses failureMessage; for value-type
-                        // TData data is never null, so this branch always succeeds.
-                        return data != null ? SucceedResult(succeedMessage, data) : ResultMessage.FailureResult<TData>(failureMessage);
-                    }
-                    catch (Exception ex)
-                    {
-                        return ResultMessage.FailureResult<TData>(ex);
-                    }
-                });
-            return result;
+                    var data = function.Invoke();
+                    // A null result counts as failure and uses failureMessage; for value-type
+                    // TData data is never null, so this branch always succeeds.
+                    return data != null ? SucceedResult(succeedMessage, data) : ResultMessage.FailureResult<TData>(failureMessage);
+                }
+                catch (Exception ex)
+                {
+                    return ResultMessage.FailureResult<TData>(ex);
+                }
+            });
         }
 
         /// <summary>

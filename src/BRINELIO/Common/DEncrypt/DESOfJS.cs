@@ -152,7 +152,6 @@ namespace BRINELIO.Common.DEncrypt
                     left = FixNum(left);
                     right1 = FixNum(right1);
                     int n = 0;
-                    n = 0;
                     while (n <= iterations - 3)
                     {
                         for (int loop1 = looping[n + 1], loop2 = looping[n + 2], k = looping[n]; k != loop1; k += loop2)
@@ -296,7 +295,6 @@ namespace BRINELIO.Common.DEncrypt
                     left = FixNum(right << 0x18) | FixNum(right << 8) & 16711680L | ((right >> 8 & v[8]) & 65280L) | ((right >> 0x18 & v[0x18]) & 240L);
                     right = temp;
                     int i = 0;
-                    i = 0;
                     while (i <= shifts.Length - 1)
                     {
                         if (shifts[i] > 0)

@@ -11,8 +11,7 @@ namespace BRINELIO.Common.DEncrypt
         /// <summary>/// 获取加密结果/// </summary>
         public static string GetSecurity()
         {
-            string Security = HashEncoding(GetRandomValue());
-            return Security;
+            return HashEncoding(GetRandomValue());
         }
         /// <summary>/// 获取一个随机的数/// </summary>
         public static string GetRandomValue()
@@ -23,8 +22,7 @@ namespace BRINELIO.Common.DEncrypt
                 seed.GetBytes(buffer);
             }
             int value = (int)(BitConverter.ToUInt32(buffer, 0) % (uint)(int.MaxValue - 1)) + 1;
-            string r = value.ToString();
-            return r;
+            return value.ToString();
         }
         /// <summary>/// 加密/// </summary>
         public static string HashEncoding(string Security)

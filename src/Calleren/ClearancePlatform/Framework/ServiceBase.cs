@@ -34,8 +34,7 @@ namespace Calleren.ClearancePlatform.Framework
                           System.Reflection.BindingFlags.Public |
                           System.Reflection.BindingFlags.Instance,
                           null, new Type[] { }, null);
-                          var instance = (TService)constructor.Invoke(null);
-                        _instance = (TServiceInterface)(object)instance;
+                        _instance = (TService)constructor.Invoke(null);
                     }
 
                     return _instance;

@@ -26,11 +26,10 @@ namespace System.Net.Http
             {
                 // A fresh formatter is built on every read, so callers may change it without
                 // affecting others.
-                MediaTypeFormatter formatter = new JsonMediaTypeFormatter()
+                return new JsonMediaTypeFormatter()
                 {
                     SerializerSettings = Constants.DefaultJsonSerializerSettings
                 };
-                return formatter;
             }
         }
 
@@ -44,11 +43,10 @@ namespace System.Net.Http
             {
                 // Chosen by GetContent to switch to the compressed body path; the true argument is
                 // passed as the code shows.
-                MediaTypeFormatter formatter = new DeflateJsonFormatter(true)
+                return new DeflateJsonFormatter(true)
                 {
                     SerializerSettings = Constants.DefaultJsonSerializerSettings
                 };
-                return formatter;
             }
         }
 
@@ -83,9 +81,8 @@ namespace System.Net.Http
                             responseMessage.EnsureSuccessStatusCode();
                             // The same formatter that wrote the request reads the reply, so a
                             // compressed request expects a compressed reply.
-                            TResponse result = await responseMessage.Content.ReadAsAsync<TResponse>(
+                            return await responseMessage.Content.ReadAsAsync<TResponse>(
                                 new[] {formatter});
-                            return result;
                         }
                         catch (Exception ex)
                         {
@@ -120,9 +117,8 @@ namespace System.Net.Http
                         try
                         {
                             responseMessage.EnsureSuccessStatusCode();
-                            TResponse result = await responseMessage.Content.ReadAsAsync<TResponse>(
+                            return await responseMessage.Content.ReadAsAsync<TResponse>(
                                 new[] {formatter});
-                            return result;
                         }
                         catch (Exception ex)
                         {
@@ -183,7 +179,7 @@ namespace System.Net.Http
 
         private static PushStreamContent GetStreamContent(Object obj)
         {
-            var bytes = (byte[]) null;
+            byte[] bytes;
             using (var ms = new MemoryStream())
             {
                 // Serialized with the same settings as the plain formatter, then deflated into the

@@ -183,7 +183,7 @@ namespace BRINELIO.Common.Mvc.DataTables
         {
             get
             {
-                return Length < 1 ? 0 : Convert.ToInt32(Math.Ceiling(((double)this.Start) / ((double)Length)) + 1);
+                return Length < 1 ? 0 : Convert.ToInt32(Math.Ceiling((double)this.Start / Length) + 1);
             }
         }
     }

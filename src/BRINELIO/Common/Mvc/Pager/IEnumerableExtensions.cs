@@ -32,7 +32,7 @@ namespace BRINELIO.Common.Mvc.Pager
             int currentPage = helper.CurrentPageIndex;
             if (helper.CurrentPageIndex < 1) currentPage = 1;
 
-            return new PagedList<T>((IEnumerable<T>)helper.Items, currentPage,
+            return new PagedList<T>(helper.Items, currentPage,
                         helper.PageSize, helper.TotalItemCount);
         }
     }

@@ -121,8 +121,7 @@ namespace BRINELIO.Common.Pay.Allinpay
                 // orderNo=A1 gives "version=v1&orderNo=A1".
                 if (!string.IsNullOrWhiteSpace(item.Value) && item.Key != "customsExt")
                 {
-                    string tmpStr = string.Format("{0}={1}&", item.Key, item.Value);
-                    signMsg += tmpStr;
+                    signMsg += string.Format("{0}={1}&", item.Key, item.Value);
                 }
             }
             

@@ -76,12 +76,11 @@ namespace Calleren.ClearancePlatform.Framework.BellatroApi
             // JavaScriptSerializer writes property names as declared, so renaming a field of the
             // model changes the JSON the service receives.
             string json = _jsSerializer.Serialize(cancelOrderInfo);
-            string content2 = json; 
 
-            var secret = PluginUtils.CreateSign(content2, PluginUtils.AppSecret);
+            var secret = PluginUtils.CreateSign(json, PluginUtils.AppSecret);
 
             dict.Add("secret", secret);
-            dict.Add("content", content2);
+            dict.Add("content", json);
             string response = PluginUtils.DoPost(PluginUtils.ServiceApiUrl, dict);
             var ret = PluginUtils.GetResponseInfo(response);
 
@@ -109,12 +108,11 @@ namespace Calleren.ClearancePlatform.Framework.BellatroApi
                 {"encrypt", encrypt}
             };
             string json = _jsSerializer.Serialize(returnPlan);
-            string content2 = json;
 
             var secret = "test";
 
             dict.Add("secret", secret);
-            dict.Add("content", content2);
+            dict.Add("content", json);
             string response = PluginUtils.DoPost(PluginUtils.ServiceApiUrl, dict);
             var ret = PluginUtils.GetResponseInfo(response);
 
@@ -138,12 +136,11 @@ namespace Calleren.ClearancePlatform.Framework.BellatroApi
                 {"encrypt", encrypt}
             };
             string json = _jsSerializer.Serialize(request);
-            string content2 = json;
 
             var secret = "test";
 
             dict.Add("secret", secret);
-            dict.Add("content", content2);
+            dict.Add("content", json);
             string response = PluginUtils.DoPost(PluginUtils.ServiceApiUrl, dict);
             // Null when the reply is empty or cannot be parsed as a StockResponse.
             var ret = PluginUtils.GetStockResponseInfo(response);

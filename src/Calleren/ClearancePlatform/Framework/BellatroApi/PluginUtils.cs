@@ -60,8 +60,7 @@ namespace Calleren.ClearancePlatform.Framework.BellatroApi
             // The key is appended after the content, and the receiver must concatenate in the same
             // order. Content "abc" with key "k" hashes "abck".
             var validateStr = base64Content + key;
-            var str = Md52(validateStr);
-            return str;
+            return Md52(validateStr);
         }
 
         /// <summary>
@@ -281,22 +280,19 @@ namespace Calleren.ClearancePlatform.Framework.BellatroApi
             // The Base64 helpers differ only in text encoding. Decoding must use the same encoding
             // the encoder used.
             byte[] bt = Encoding.UTF8.GetBytes(content);
-            string encodedText = Convert.ToBase64String(bt);
-            return encodedText;
+            return Convert.ToBase64String(bt);
         }
         //base64加密
         public static string EncodeBase64Gbk(string content)
         {
             byte[] bt = Encoding.GetEncoding("GBK").GetBytes(content);
-            string encodedText = Convert.ToBase64String(bt);
-            return encodedText;
+            return Convert.ToBase64String(bt);
         }
         //base64加密
         public static string EncodeBase64Gb2312(string content)
         {
             byte[] bt = Encoding.GetEncoding("gb2312").GetBytes(content);
-            string encodedText = Convert.ToBase64String(bt);
-            return encodedText;
+            return Convert.ToBase64String(bt);
         }
 
         //解密
@@ -322,8 +318,7 @@ namespace Calleren.ClearancePlatform.Framework.BellatroApi
             try
             {
                 var serializer = new JavaScriptSerializer();
-                var model = serializer.Deserialize<PluginResponseBase>(responseJson);
-                return model;
+                return serializer.Deserialize<PluginResponseBase>(responseJson);
             }
             catch (Exception)
             {
@@ -338,8 +333,7 @@ namespace Calleren.ClearancePlatform.Framework.BellatroApi
             try
             {
                 var serializer = new JavaScriptSerializer();
-                var model = serializer.Deserialize<StockResponse>(responseJson);
-                return model;
+                return serializer.Deserialize<StockResponse>(responseJson);
             }
             catch (Exception)
             {

@@ -133,8 +133,7 @@ namespace Calleren.ClearancePlatform.Framework.HttpClients
             List<string> splits = version.Trim().Split('.').ToList();
             while (splits.Count < 3) splits.Add("0");
             if (splits.Count < 3) return 0;
-            int i = int.Parse(splits[0]) * 100 * 10000 + int.Parse(splits[1]) * 10000 + int.Parse(splits[2]);
-            return i;
+            return int.Parse(splits[0]) * 100 * 10000 + int.Parse(splits[1]) * 10000 + int.Parse(splits[2]);
         }
 
     }

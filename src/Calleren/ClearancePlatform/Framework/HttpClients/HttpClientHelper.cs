@@ -22,27 +22,23 @@ namespace Calleren.ClearancePlatform.Framework.HttpClients
         /// </summary>
         public static async Task<TResponse> RequestAsync<TRequest, TResponse>(string url, HttpMethod method, TRequest model, bool isCompression)
         {
-            var response = await SendRequestAsync<TRequest, TResponse>(url, method, model, isCompression);
-            return response;
+            return await SendRequestAsync<TRequest, TResponse>(url, method, model, isCompression);
         }
 
         public static async Task<TResponse> RequestAsync<TRequest, TResponse>(string url, HttpMethod method, TRequest model)
         {
-            var response = await SendRequestAsync<TRequest, TResponse>(url, method, model, false);
-            return response;
+            return await SendRequestAsync<TRequest, TResponse>(url, method, model, false);
         }
 
 
         public static async Task<TResponse> RequestAsync<TResponse>(string url, HttpMethod method, object obj, bool isCompression)
         {
-            var response = await SendRequestAsync<TResponse>(url, method, obj, isCompression);
-            return response;
+            return await SendRequestAsync<TResponse>(url, method, obj, isCompression);
         }
 
         public static async Task<TResponse> RequestAsync<TResponse>(string url, HttpMethod method, object obj)
         {
-            var response = await SendRequestAsync<TResponse>(url, method, obj, false);
-            return response;
+            return await SendRequestAsync<TResponse>(url, method, obj, false);
         }
 
         private static async Task<TResponse> SendRequestAsync<TRequest, TResponse>(string url, HttpMethod method, TRequest model, bool isCompression)
@@ -53,8 +49,7 @@ namespace Calleren.ClearancePlatform.Framework.HttpClients
                 // "true" is one of the values IsCompress accepts, so a receiving
                 // DeflateJsonFormatter treats the body as compressed.
                 if (isCompression) client.DefaultRequestHeaders.Add("Use-Compression", "true");
-                var result = await client.SendAsync<TRequest, TResponse>(GetUri(url).AbsoluteUri, method, model, isCompression);
-                return result;
+                return await client.SendAsync<TRequest, TResponse>(GetUri(url).AbsoluteUri, method, model, isCompression);
             }
         }
 
@@ -63,8 +58,7 @@ namespace Calleren.ClearancePlatform.Framework.HttpClients
             using (var client = Client)
             {
                 if (isCompression) client.DefaultRequestHeaders.Add("Use-Compression", "true");
-                var result = await client.SendAsync<TResponse>(GetUri(url).AbsoluteUri, method, obj, isCompression);
-                return result;
+                return await client.SendAsync<TResponse>(GetUri(url).AbsoluteUri, method, obj, isCompression);
             }
         }
 
