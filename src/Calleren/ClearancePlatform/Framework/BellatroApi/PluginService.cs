@@ -131,7 +131,7 @@ namespace Calleren.ClearancePlatform.Framework.BellatroApi
             var dict = new Dictionary<string, string>
             {
                 {"appkey", PluginUtils.AppKey},
-                {"service", "subStockHead"},
+                {"service", PluginUtils.SubStockHeadMethod},
                 {"format", PluginUtils.Format},
                 {"encrypt", encrypt}
             };
@@ -149,8 +149,8 @@ namespace Calleren.ClearancePlatform.Framework.BellatroApi
         }
 
         /// <summary>
-        /// Sends the same service name as SubAddSaleOrder. SubAddPurchaseOrderMethod holds that
-        /// same value too.
+        /// Sends SubAddPurchaseOrderMethod, which holds the same service name as
+        /// SubAddSaleOrderMethod.
         /// </summary>
         public PluginResponseBase SubAddPurchaseOrder(string content,
             out string requestStr, out string responesStr,
@@ -159,7 +159,7 @@ namespace Calleren.ClearancePlatform.Framework.BellatroApi
             var dict = new Dictionary<string, string>
             {
                 {"appkey", PluginUtils.AppKey},
-                {"service", PluginUtils.SubAddSaleOrderMethod},
+                {"service", PluginUtils.SubAddPurchaseOrderMethod},
                 {"format", PluginUtils.Format},
                 {"encrypt", encrypt}
             };
