@@ -24,7 +24,7 @@ namespace Example
     }
 
     /// <summary>
-    /// Calls a handful of the library's jobs on data it makes and prints the results.
+    /// Calls a handful of the library's helpers on data it makes and prints the results.
     /// </summary>
     public static class Program
     {
