@@ -56,7 +56,7 @@ namespace BRINELIO.Common.DEncrypt
                 int len = message.Length;
                 int chunk = 0;
                 int iterations = keys.Length == 32 ? 3 : 9;
-                long cbcLeft = 0L, cbcLeft2 = 0L, cbcRight = 0L, cbcRight2 = 0L, right1 = 0L;
+                long cbcLeft = 0L, cbcLeft2 = 0L, cbcRight = 0L, cbcRight2 = 0L, right = 0L;
                 int[] looping;
                 if (iterations == 3)
                 {
@@ -94,15 +94,15 @@ namespace BRINELIO.Common.DEncrypt
                     {
                         left = (Convert.ToInt64(Convert.ToChar(message[j++])) << 0x10 | Convert.ToInt64(Convert.ToChar(message[j++])));
                         left = FixNum(left);
-                        right1 = (Convert.ToInt64(Convert.ToChar(message[j++])) << 0x10 | Convert.ToInt64(Convert.ToChar(message[j++])));
-                        right1 = FixNum(right1);
+                        right = (Convert.ToInt64(Convert.ToChar(message[j++])) << 0x10 | Convert.ToInt64(Convert.ToChar(message[j++])));
+                        right = FixNum(right);
                     }
                     else
                     {
                         left = (Convert.ToInt64(Convert.ToChar(message[j++])) << 0x18 | Convert.ToInt64(Convert.ToChar(message[j++])) << 0x10 | Convert.ToInt64(Convert.ToChar(message[j++])) << 8 | Convert.ToInt64(Convert.ToChar(message[j++])));
                         left = FixNum(left);
-                        right1 = (Convert.ToInt64(Convert.ToChar(message[j++])) << 0x18 | Convert.ToInt64(Convert.ToChar(message[j++])) << 0x10 | Convert.ToInt64(Convert.ToChar(message[j++])) << 8 | Convert.ToInt64(Convert.ToChar(message[j++])));
-                        right1 = FixNum(right1);
+                        right = (Convert.ToInt64(Convert.ToChar(message[j++])) << 0x18 | Convert.ToInt64(Convert.ToChar(message[j++])) << 0x10 | Convert.ToInt64(Convert.ToChar(message[j++])) << 8 | Convert.ToInt64(Convert.ToChar(message[j++])));
+                        right = FixNum(right);
                     }
                     if (mode)
                     {
@@ -110,96 +110,96 @@ namespace BRINELIO.Common.DEncrypt
                         {
                             left ^= cbcLeft;
                             left = FixNum(left);
-                            right1 ^= cbcRight;
-                            right1 = FixNum(right1);
+                            right ^= cbcRight;
+                            right = FixNum(right);
                         }
                         else
                         {
                             cbcLeft2 = cbcLeft;
                             cbcRight2 = cbcRight;
                             cbcLeft = left;
-                            cbcRight = right1;
+                            cbcRight = right;
                         }
                     }
                     long temp = 0L;
-                    temp = ((left >> 4 & v[4]) ^ right1) & 0xf0f0f0fL;
-                    right1 ^= temp;
+                    temp = ((left >> 4 & v[4]) ^ right) & 0xf0f0f0fL;
+                    right ^= temp;
                     left ^= temp << 4;
                     left = FixNum(left);
-                    right1 = FixNum(right1);
-                    temp = (((left >> 0x10 & v[0x10]) ^ right1) & 65535L);
-                    right1 ^= temp;
+                    right = FixNum(right);
+                    temp = (((left >> 0x10 & v[0x10]) ^ right) & 65535L);
+                    right ^= temp;
                     left ^= temp << 0x10;
                     left = FixNum(left);
-                    right1 = FixNum(right1);
-                    temp = ((right1 >> 2 & v[2]) ^ left) & 858993459L;
+                    right = FixNum(right);
+                    temp = ((right >> 2 & v[2]) ^ left) & 858993459L;
                     left ^= temp;
-                    right1 ^= temp << 2;
+                    right ^= temp << 2;
                     left = FixNum(left);
-                    right1 = FixNum(right1);
-                    temp = ((right1 >> 8 & v[8]) ^ left) & 16711935L;
+                    right = FixNum(right);
+                    temp = ((right >> 8 & v[8]) ^ left) & 16711935L;
                     left ^= temp;
-                    right1 ^= temp << 8;
+                    right ^= temp << 8;
                     left = FixNum(left);
-                    right1 = FixNum(right1);
-                    temp = ((left >> 1 & v[1]) ^ right1) & 1431655765L;
-                    right1 ^= temp;
+                    right = FixNum(right);
+                    temp = ((left >> 1 & v[1]) ^ right) & 1431655765L;
+                    right ^= temp;
                     left ^= temp << 1;
                     left = FixNum(left);
-                    right1 = FixNum(right1);
+                    right = FixNum(right);
                     left = left << 1 | (left >> 0x1f & v[0x1f]);
-                    right1 = right1 << 1 | (right1 >> 0x1f & v[0x1f]);
+                    right = right << 1 | (right >> 0x1f & v[0x1f]);
                     left = FixNum(left);
-                    right1 = FixNum(right1);
+                    right = FixNum(right);
                     int n = 0;
                     while (n <= iterations - 3)
                     {
                         for (int loop1 = looping[n + 1], loop2 = looping[n + 2], k = looping[n]; k != loop1; k += loop2)
                         {
-                            long fval = right1 ^ keys[k];
-                            long fval1 = ((right1 >> 4 & v[4]) | right1 << 28) ^ keys[k + 1];
+                            long fval = right ^ keys[k];
+                            long fval1 = ((right >> 4 & v[4]) | right << 28) ^ keys[k + 1];
                             temp = left;
-                            left = right1;
-                            right1 = temp ^ (spfunction2[(fval >> 0x18 & v[0x18]) & 0x3fL] | spfunction4[(fval >> 0x10 & v[0x10]) & 0x3fL] | spfunction6[(fval >> 8 & v[8]) & 0x3fL] | spfunction8[(fval & v[0]) & 0x3fL] | spfunction1[(fval1 >> 0x18 & v[0x18]) & 0x3fL] | spfunction3[(fval1 >> 0x10 & v[0x10]) & 0x3fL] | spfunction5[(fval1 >> 8 & v[8]) & 0x3fL] | spfunction7[(fval1 & v[0]) & 0x3fL]);
+                            left = right;
+                            right = temp ^ (spfunction2[(fval >> 0x18 & v[0x18]) & 0x3fL] | spfunction4[(fval >> 0x10 & v[0x10]) & 0x3fL] | spfunction6[(fval >> 8 & v[8]) & 0x3fL] | spfunction8[(fval & v[0]) & 0x3fL] | spfunction1[(fval1 >> 0x18 & v[0x18]) & 0x3fL] | spfunction3[(fval1 >> 0x10 & v[0x10]) & 0x3fL] | spfunction5[(fval1 >> 8 & v[8]) & 0x3fL] | spfunction7[(fval1 & v[0]) & 0x3fL]);
                         }
                         temp = left;
-                        left = right1;
-                        right1 = temp;
+                        left = right;
+                        right = temp;
                         n += 3;
                     }
                     left = ((left >> 1 & v[1]) | FixNum(left << 0x1f));
-                    right1 = ((right1 >> 1 & v[1]) | FixNum(right1 << 0x1f));
-                    temp = (((left >> 1 & v[1]) ^ right1) & 1431655765L);
-                    right1 ^= temp;
+                    right = ((right >> 1 & v[1]) | FixNum(right << 0x1f));
+                    temp = (((left >> 1 & v[1]) ^ right) & 1431655765L);
+                    right ^= temp;
                     left ^= FixNum(temp << 1);
-                    temp = (((right1 >> 8 & v[8]) ^ left) & 16711935L);
+                    temp = (((right >> 8 & v[8]) ^ left) & 16711935L);
                     left ^= temp;
-                    right1 ^= FixNum(temp << 8);
-                    temp = (((right1 >> 2 & v[2]) ^ left) & 858993459L);
+                    right ^= FixNum(temp << 8);
+                    temp = (((right >> 2 & v[2]) ^ left) & 858993459L);
                     left ^= temp;
-                    right1 ^= FixNum(temp << 2);
-                    temp = (((left >> 0x10 & v[0x10]) ^ right1) & 65535L);
-                    right1 ^= temp;
+                    right ^= FixNum(temp << 2);
+                    temp = (((left >> 0x10 & v[0x10]) ^ right) & 65535L);
+                    right ^= temp;
                     left ^= FixNum(temp << 0x10);
-                    temp = (((left >> 4 & v[4]) ^ right1) & 0xf0f0f0fL);
-                    right1 ^= temp;
+                    temp = (((left >> 4 & v[4]) ^ right) & 0xf0f0f0fL);
+                    right ^= temp;
                     left ^= FixNum(temp << 4);
                     if (mode)
                     {
                         if (encrypt)
                         {
                             cbcLeft = left;
-                            cbcRight = right1;
+                            cbcRight = right;
                         }
                         else
                         {
                             left ^= cbcLeft2;
-                            right1 ^= cbcRight2;
+                            right ^= cbcRight2;
                         }
                     }
                     if (encrypt)
                     {
-                        cipher = cipher + Convert.ToChar(Convert.ToInt64((left >> 0x18 & v[0x18]))) + Convert.ToChar(Convert.ToInt64((left >> 0x10 & v[0x10] & 255L))) + Convert.ToChar(Convert.ToInt64((left >> 8 & v[8] & 255L))) + Convert.ToChar(Convert.ToInt64((left & 255L))) + Convert.ToChar(Convert.ToInt64((right1 >> 0x18 & v[0x18]))) + Convert.ToChar(Convert.ToInt64((right1 >> 0x10 & v[0x10] & 255L))) + Convert.ToChar(Convert.ToInt64((right1 >> 8 & v[8] & 255L))) + Convert.ToChar(Convert.ToInt64((right1 & 255L)));
+                        cipher = cipher + Convert.ToChar(Convert.ToInt64((left >> 0x18 & v[0x18]))) + Convert.ToChar(Convert.ToInt64((left >> 0x10 & v[0x10] & 255L))) + Convert.ToChar(Convert.ToInt64((left >> 8 & v[8] & 255L))) + Convert.ToChar(Convert.ToInt64((left & 255L))) + Convert.ToChar(Convert.ToInt64((right >> 0x18 & v[0x18]))) + Convert.ToChar(Convert.ToInt64((right >> 0x10 & v[0x10] & 255L))) + Convert.ToChar(Convert.ToInt64((right >> 8 & v[8] & 255L))) + Convert.ToChar(Convert.ToInt64((right & 255L)));
                     }
                     else
                     {
@@ -209,10 +209,10 @@ namespace BRINELIO.Common.DEncrypt
                         val = (left & 65535L);
                         if (val != 0L)
                             cipher += (char)(val);
-                        val = (right1 >> 0x10 & v[0x10] & 65535L);
+                        val = (right >> 0x10 & v[0x10] & 65535L);
                         if (val != 0L)
                             cipher += (char)(val);
-                        val = (right1 & 65535L);
+                        val = (right & 65535L);
                         if (val != 0L)
                             cipher += (char)(val);
                     }

@@ -30,10 +30,10 @@ namespace BRINELIO.Common.DEncrypt
             byte[] result;
             System.Text.UnicodeEncoding objEncoding =
                new System.Text.UnicodeEncoding();
-            byte[] str1 = objEncoding.GetBytes(Security);
+            byte[] bytes = objEncoding.GetBytes(Security);
             System.Security.Cryptography.SHA512Managed sha =
                new System.Security.Cryptography.SHA512Managed();
-            result = sha.ComputeHash(str1);
+            result = sha.ComputeHash(bytes);
 
             Security ="";
             foreach (var by in result) {
